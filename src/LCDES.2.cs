@@ -356,9 +356,9 @@ namespace LORNEFEN
 
                 if (_currentVerNum >= 7.0f && !string.IsNullOrEmpty(masterProbeSSID))
                 {
-                    // Strips the "FLD_" prefix and every underscore, e.g. "FLD_12_34" gives
-                    // "1234".
-                    string rawID = masterProbeSSID.Replace("FLD_", "").Replace("_", "");
+                    // Strips the "FLD-" prefix and every dash, e.g. "FLD-1234-5678" gives
+                    // "12345678".
+                    string rawID = masterProbeSSID.Replace("FLD-", "").Replace("-", "");
                     this.maskedTextBox1.Text = rawID;
                 }
 
@@ -423,7 +423,6 @@ namespace LORNEFEN
             aTimer.Start();
 
             short delayProcess = 5;
-            StopFLDCommunication();
 
             // ID_PROBE 4 is the last of the five probes, so this reply closes the write sequence.
             if (ID_PROBE == delayProcess - 1)

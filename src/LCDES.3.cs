@@ -87,10 +87,9 @@ namespace LORNEFEN
                         //--- Aggiungere il CRC32 di controllo del file binario così da riavere lo stesso file letto ------
                         using (BinaryWriter bw = new BinaryWriter(System.IO.File.Open(tempFile, FileMode.Append)))
                         {
-                            // BinaryWriter.Write(string) writes a one-byte length prefix before
-                            // the 8 characters. This append therefore restores exactly the 9 bytes
-                            // cut above: a 1000-byte file goes to 991 and back to 1000.
-                            bw.Write(crc);
+                            // The 9 bytes cut above (length prefix and stored CRC) are written
+                            // back as they were: a 1000-byte file goes to 991 and back to 1000.
+                            bw.Write(data, fileSize - 9, 9);
                             
                             bw.Close();
                         }
@@ -189,7 +188,7 @@ namespace LORNEFEN
                             Elements[i].Spare_Unused_1 = br.ReadUInt32();
                             Elements[i].Spare_Unused_2 = br.ReadUInt32();
                             Elements[i].Spare_Flag_1 = br.ReadByte();
-                            Elements[i].Spare_Version_1 = br.ReadUInt32();
+                            Elements[i].Spare_Version_1 = br.ReadSingle();
                         }
                         
                         CBoxProbeSelect.Text = "";

@@ -487,9 +487,8 @@ namespace LORNEFEN
 
             if (LAST_TablePoint > 0)
             {
-                // The bound is inclusive, so LAST_TablePoint + 1 points are read. When
-                // LAST_TablePoint is 0, the grid stays empty.
-                for (int elem = 0; elem <= LAST_TablePoint; elem++)
+                // LAST_TablePoint counts the points. When it is 0, the grid stays empty.
+                for (int elem = 0; elem < LAST_TablePoint; elem++)
                 {
                     int level = Elements[ID_PROBE].getLevel(elem);
                     int volume = Elements[ID_PROBE].getVolume(elem);
@@ -617,8 +616,6 @@ namespace LORNEFEN
             tabControlSettings.TabPages.Remove(TAB_PROG);
             tabControlSettings.TabPages.Remove(TAB_HECTRON);
         }
-
-        private bool isUpdatingUI = false;
 
         private void setGraphicInterface()
         {

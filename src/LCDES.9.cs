@@ -495,11 +495,11 @@ namespace LORNEFEN
         {
             // The same ID is written to the first five Elements, so Elements must hold at least
             // five entries here.
-            Elements[0].ID_MODBUS = Int16.Parse(Convert.ToString(numericUpDownIDMODBUS.Value));
-            Elements[1].ID_MODBUS = Int16.Parse(Convert.ToString(numericUpDownIDMODBUS.Value));
-            Elements[2].ID_MODBUS = Int16.Parse(Convert.ToString(numericUpDownIDMODBUS.Value));
-            Elements[3].ID_MODBUS = Int16.Parse(Convert.ToString(numericUpDownIDMODBUS.Value));
-            Elements[4].ID_MODBUS = Int16.Parse(Convert.ToString(numericUpDownIDMODBUS.Value));
+            Elements[0].ID_MODBUS = Int16.Parse(Convert.ToString(Mdbus_Set_NumUpDown.Value));
+            Elements[1].ID_MODBUS = Int16.Parse(Convert.ToString(Mdbus_Set_NumUpDown.Value));
+            Elements[2].ID_MODBUS = Int16.Parse(Convert.ToString(Mdbus_Set_NumUpDown.Value));
+            Elements[3].ID_MODBUS = Int16.Parse(Convert.ToString(Mdbus_Set_NumUpDown.Value));
+            Elements[4].ID_MODBUS = Int16.Parse(Convert.ToString(Mdbus_Set_NumUpDown.Value));
         }
 
         private void Mdbus_Set_CBox_SelectedIndexChanged(object sender, EventArgs e)

@@ -58,7 +58,7 @@ namespace LORNEFEN
         private TcpClient wifiClient;
         private NetworkStream wifiStream;
         public const string WIFI_CONFIG_START = "WIFI_CONFIG_START";
-        private const string FLD_WIFI_IP = "192.168.4.1";
+        private static readonly string FLD_WIFI_IP = Environment.GetEnvironmentVariable("FLD_WIFI_IP") ?? "192.168.4.1";
         private const int FLD_WIFI_PORT = 23;
         public const string ResetFLD = "RESET_FLD";
         private string messRead_FLD = "";
@@ -484,7 +484,7 @@ namespace LORNEFEN
                 // up the UI the same way.
                 if (!SendReadRequestToDevice(ID_PROBE))
                 {
-                    this.StopFLDCommunication();
+                    StopFLDCommunication();
                     MessageBox.Show(this, "Impossible to read data from the FLD board. The process has been interrupted.", "Serial Communication Error",
                                 MessageBoxButtons.OK, MessageBoxIcon.Error);
                     System.Threading.Thread.Sleep(500);
@@ -500,7 +500,7 @@ namespace LORNEFEN
             {
                 // On an exception the timeout timer is stopped before communication is closed.
                 aTimer.Stop();
-                this.StopFLDCommunication();
+                StopFLDCommunication();
                 MessageBox.Show(this, "Communication with the FLD board was lost. The process has been interrupted.", "Serial Communication Error",
                             MessageBoxButtons.OK, MessageBoxIcon.Error);
                 System.Threading.Thread.Sleep(500);

@@ -343,7 +343,7 @@ namespace LORNEFEN
             toolStripStatusLabelInfo.Text = "Torrix Probes Mode.";
         }
 
-        private void SetUiFor_ZENMETIX_ProbesMode()
+        private void SetUiFor_LSI_ProbesMode()
         {
             // --- 1. Configurazione Generale ---
             ToggleProbeSelector(true);
@@ -499,7 +499,11 @@ namespace LORNEFEN
             CBoxProbeSelect.Text = "";
             buttonApplayModBus.Visible = false;
             groupBoxTESTFLD.Visible = false;
-
+            // LSI mode hides these; every other mode shows them.
+            textBox_Offset.Enabled = true;
+            textBox_Offset.Visible = true;
+            textBoxWaterAlarm.Visible = true;
+            labelWaterAlarm.Visible = true;
         }
 
         /// <summary>
@@ -839,9 +843,9 @@ namespace LORNEFEN
 
         #region DETECTION  & GUI CONTROLS
 
-        private void ZENMETIX_rButton_RT_0_CheckedChanged(object sender, EventArgs e)
+        private void LSI_rButton_RT_0_CheckedChanged(object sender, EventArgs e)
         {
-            if (ZENMETIX_rButton_RT_0.Checked)
+            if (LSI_rButton_RT_0.Checked)
             {
                 // The selected radio button writes 0 or 1 into HectronSpecID of the element at
                 // ID_PROBE.
@@ -849,9 +853,9 @@ namespace LORNEFEN
             }
         }
 
-        private void ZENMETIX_rButton_AVG_1_CheckedChanged(object sender, System.EventArgs e)
+        private void LSI_rButton_AVG_1_CheckedChanged(object sender, System.EventArgs e)
         {
-            if (ZENMETIX_rButton_AVG_1.Checked)
+            if (LSI_rButton_AVG_1.Checked)
                 this.Elements[(int)ID_PROBE].HectronSpecID = (short)1;
         }
 
@@ -890,7 +894,9 @@ namespace LORNEFEN
             var destRect = new Rectangle(0, 0, width, height);
             var destImage = new Bitmap(width, height);
 
-            destImage.SetResolution(sourceImage.HorizontalResolution, sourceImage.VerticalResolution);
+            // Mono's bitmaps made in memory carry no resolution, and 0 dpi cannot be set.
+            if (sourceImage.HorizontalResolution > 0)
+                destImage.SetResolution(sourceImage.HorizontalResolution, sourceImage.VerticalResolution);
 
             using (var g = Graphics.FromImage(destImage))
             {

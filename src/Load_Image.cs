@@ -286,7 +286,7 @@ namespace LORNEFEN
             int i = -1;
             string defaultPortName = null;
 
-            // This runs on the combo's SelectedIndexChanged and rebuilds its item list each time.
+            // This runs when the combo is opened and rebuilds its item list each time.
             cboPorts.Items.Clear();
             string[] ports = SerialPort.GetPortNames();
 
@@ -306,6 +306,25 @@ namespace LORNEFEN
                 {
                     defaultPortName = ports[0];
                 }
+            }
+        }
+
+        private void cboPorts_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // The chosen port is opened; "Connetti" then sends the open command.
+            if (cboPorts.SelectedItem == null) return;
+            try
+            {
+                if (ComPort != null && ComPort.IsOpen)
+                    ComPort.Close();
+                ComPort = new SerialPort(cboPorts.SelectedItem.ToString(), baudRate);
+                ComPort.DataReceived += new SerialDataReceivedEventHandler(SerialReadByteArray);
+                ComPort.Open();
+                Open_Com_Btn.Enabled = true;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Errore durante l'apertura della porta seriale: " + ex.Message, "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -1106,6 +1125,9 @@ namespace LORNEFEN
             imageCodeTextBox.Size = new Size(119, 20);
             imageCodeTextBox.TabIndex = 2;
             imageCodeTextBox.TextChanged += new EventHandler(imageCodeTextBox_TextChanged);
+            imageCodeTextBox.Enter += new EventHandler(imageCodeTextBox_Enter);
+            imageCodeTextBox.Leave += new EventHandler(imageCodeTextBox_Leave);
+            imageCodeTextBox.Click += new EventHandler(imageCodeTextBox_Click);
             // 
             // label2
             // 
@@ -1329,7 +1351,8 @@ namespace LORNEFEN
             cboPorts.Name = "cboPorts";
             cboPorts.Size = new Size(121, 21);
             cboPorts.TabIndex = 11;
-            cboPorts.SelectedIndexChanged += new EventHandler(SearchSerialComunicationPeripheral);
+            cboPorts.DropDown += new EventHandler(SearchSerialComunicationPeripheral);
+            cboPorts.SelectedIndexChanged += new EventHandler(cboPorts_SelectedIndexChanged);
             // 
             // Load_Image
             // 
@@ -1340,6 +1363,7 @@ namespace LORNEFEN
             Controls.Add(groupBox2);
             Name = "Load_Image";
             Text = "Load_Image";
+            Load += new EventHandler(Load_Image_Load);
             groupBox2.ResumeLayout(false);
             groupBox2.PerformLayout();
             groupBox1.ResumeLayout(false);
