@@ -578,6 +578,11 @@ namespace LORNEFEN
         }
 
 
+        private void lcdImageToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            new Load_Image().Show();
+        }
+
         private void userManualToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string executablePath = Application.StartupPath;
