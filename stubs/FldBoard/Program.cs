@@ -1,5 +1,5 @@
 // Stands in for the FLD board's Wi-Fi side: a TCP server on 127.0.0.1 that answers the console's
-// commands the way /work/shared/design/protocol.md describes (sections 1.3, 2, 4, 5 and 8).
+// commands the way the console's own code expects them (see SetArray in src/LCDES.3.cs).
 //
 // Usage: mono FldBoard.exe <firmwareCrc> <tiltAngle> <memoryFile> [port]
 //   firmwareCrc  decimal CRC sent back in "FW_V,<crc>,"

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -10,7 +11,7 @@ using System.Windows.Forms;
 namespace LORNEFEN.Tests
 {
     /// <summary>
-    /// Runs a test's windows on a UI thread of their own in the it-IT culture, answers the
+    /// Runs the tests' windows on one UI thread in the it-IT culture, answers the
     /// dialogs the program opens, and reaches the program's private members.
     /// </summary>
     internal static class Ui
@@ -32,38 +33,62 @@ namespace LORNEFEN.Tests
         /// </summary>
         public static string Unanswered;
 
-        public static void Run(Action body)
+        /// <summary>
+        /// All tests share one UI thread: Mono's WinForms keeps state of the first one, such as the
+        /// control that resumes awaits.
+        /// </summary>
+        private static readonly BlockingCollection<Action> work = StartUiThread();
+
+        private static BlockingCollection<Action> StartUiThread()
         {
-            Exception error = null;
+            BlockingCollection<Action> queue = new BlockingCollection<Action>();
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
             Thread thread = new Thread(() =>
             {
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
-                Messages.Clear();
-                Files.Clear();
-                Unanswered = null;
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
                 timer.Tick += (s, e) => AnswerDialogs();
                 timer.Start();
-                try
+                foreach (Action action in queue.GetConsumingEnumerable())
                 {
-                    body();
-                }
-                catch (Exception ex)
-                {
-                    error = ex;
-                }
-                finally
-                {
-                    timer.Dispose();
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        form.Dispose();
-                    }
+                    action();
                 }
             });
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
             thread.Start();
-            thread.Join();
+            return queue;
+        }
+
+        public static void Run(Action body)
+        {
+            Exception error = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                work.Add(() =>
+                {
+                    Messages.Clear();
+                    Files.Clear();
+                    Unanswered = null;
+                    try
+                    {
+                        body();
+                    }
+                    catch (Exception ex)
+                    {
+                        error = ex;
+                    }
+                    finally
+                    {
+                        foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                        {
+                            form.Dispose();
+                        }
+                        done.Set();
+                    }
+                });
+                done.Wait();
+            }
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
         }
