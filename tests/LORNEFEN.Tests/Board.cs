@@ -26,7 +26,14 @@ namespace LORNEFEN.Tests
         /// </summary>
         public const string Firmware72 = "305419896";
 
-        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", ".."));
+        /// <summary>
+        /// The tests' output folder (AppDomain's base folder is not set yet when Mono runs the
+        /// module initializer of the test program that job 18 starts; the runner may run a
+        /// shadow copy of the assembly).
+        /// </summary>
+        public static readonly string Output = Path.GetDirectoryName(new Uri(typeof(Board).Assembly.CodeBase).LocalPath);
+
+        public static readonly string Root = Path.GetFullPath(Path.Combine(Output, "..", "..", "..", "..", ".."));
 
         private readonly Process process;
         private readonly List<string> log = new List<string>();
@@ -40,7 +47,7 @@ namespace LORNEFEN.Tests
         {
             Environment.SetEnvironmentVariable("FLD_WIFI_IP", "127.0.0.1");
             Environment.SetEnvironmentVariable("PATH", Path.Combine(Root, "stubs") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
-            string csv = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "firmware_versions.csv");
+            string csv = Path.Combine(Output, "firmware_versions.csv");
             if (!File.ReadAllText(csv).Contains(Firmware72 + ";"))
                 File.AppendAllText(csv, Firmware72 + ";V7_2;Test firmware\n");
         }

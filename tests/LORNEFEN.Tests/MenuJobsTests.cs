@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -25,35 +26,21 @@ namespace LORNEFEN.Tests
             });
         }
 
-        // File → close ends the process (Environment.Exit), so only the branch that keeps it alive
-        // runs here: the log save is cancelled, and then nothing is sent and the window stays.
+        // File → close ends the process (Environment.Exit), so the console runs in a child process.
         [Fact]
-        public void Job23_CloseCancelledAtTheLogSaveSendsNothingAndKeepsTheConsole()
+        public void Job23_CloseSavesTheLogSendsCloseAndEndsTheProcess()
         {
-            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "programming_log.csv");
+            string log = Path.Combine(Board.Output, "programming_log.csv");
             Environment.SetEnvironmentVariable("STUB_WIFI_SSIDS", "FLD-1234-5678");
             try
             {
                 using (Board board = new Board())
-                using (FileStream holder = new FileStream(log, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+                using (Process child = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Board.Output, "LORNEFEN.Tests.exe") + "\" --close") { UseShellExecute = false }))
                 {
-                    Ui.Run(() =>
-                    {
-                        LCDES form = Ui.Start();
-                        ToolStripComboBox ports = Ui.Get<ToolStripComboBox>(form, "cboPorts");
-                        Ui.Call(form, "SearchSerialComunicationPeripheral", ports, EventArgs.Empty);
-                        ports.SelectedItem = "FLD-1234-5678";
-                        Ui.WaitFor(() => Ui.Get<ToolStripStatusLabel>(form, "toolStripStatusLabelInfo").Text == "Read Completed.");
-                        // The state the .elf key check sets: a programming/test log is due on close.
-                        Ui.Set(form, "testModeKeyPath", Path.Combine(Path.GetTempPath(), "fld-test-key.elf"));
-
-                        Ui.Get<ToolStripMenuItem>(form, "chiudiToolStripMenuItem").PerformClick();
-                        Ui.Pump(300);
-
-                        Assert.StartsWith("Cannot write to 'programming_log.csv'", Ui.Messages.Last());
-                        Assert.True(form.Visible);
-                        Assert.DoesNotContain(board.Received, r => r.StartsWith("Nafd5f96c"));
-                    });
+                    Assert.True(child.WaitForExit(30000), "The console did not end.");
+                    Assert.Equal(1, child.ExitCode);
+                    Assert.Contains(board.Received, r => r.StartsWith("Nafd5f96c"));
+                    Assert.Equal(2, File.ReadAllLines(log).Length);
                 }
             }
             finally
