@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -11,7 +10,7 @@ using System.Windows.Forms;
 namespace LORNEFEN.Tests
 {
     /// <summary>
-    /// Runs the tests' windows on one UI thread in the it-IT culture, answers the
+    /// Runs each test's windows on a UI thread of its own in the it-IT culture, answers the
     /// dialogs the program opens, and reaches the program's private members.
     /// </summary>
     internal static class Ui
@@ -33,64 +32,57 @@ namespace LORNEFEN.Tests
         /// </summary>
         public static string Unanswered;
 
-        /// <summary>
-        /// All tests share one UI thread: Mono's WinForms keeps state of the first one, such as the
-        /// control that resumes awaits.
-        /// </summary>
-        private static readonly BlockingCollection<Action> work = StartUiThread();
-
-        private static BlockingCollection<Action> StartUiThread()
+        public static void Run(Action body)
         {
-            BlockingCollection<Action> queue = new BlockingCollection<Action>();
+            Exception error = null;
             CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
             Thread thread = new Thread(() =>
             {
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
+                Messages.Clear();
+                Files.Clear();
+                Unanswered = null;
+                Control awaits = ResumeAwaitsHere();
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
                 timer.Tick += (s, e) => AnswerDialogs();
                 timer.Start();
-                foreach (Action action in queue.GetConsumingEnumerable())
+                try
                 {
-                    action();
+                    body();
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+                finally
+                {
+                    timer.Dispose();
+                    awaits.Dispose();
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        form.Dispose();
+                    }
                 }
             });
             thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
             thread.Start();
-            return queue;
-        }
-
-        public static void Run(Action body)
-        {
-            Exception error = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
-            {
-                work.Add(() =>
-                {
-                    Messages.Clear();
-                    Files.Clear();
-                    Unanswered = null;
-                    try
-                    {
-                        body();
-                    }
-                    catch (Exception ex)
-                    {
-                        error = ex;
-                    }
-                    finally
-                    {
-                        foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                        {
-                            form.Dispose();
-                        }
-                        done.Set();
-                    }
-                });
-                done.Wait();
-            }
+            thread.Join();
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
+        /// Mono's WindowsFormsSynchronizationContext posts every await continuation to one static
+        /// control, made on the first UI thread of the run; a control of this thread takes its
+        /// place, so that awaits resume on this test's thread. Each test has a thread of its own,
+        /// so that the timers a test leaves behind die with it.
+        /// </summary>
+        private static Control ResumeAwaitsHere()
+        {
+            Control control = new Control();
+            control.CreateControl();
+            Set(typeof(WindowsFormsSynchronizationContext), "invoke_control", control);
+            return control;
         }
 
         /// <summary>
