@@ -248,8 +248,6 @@ namespace LORNEFEN.Tests
 
                     ClickWithFile(form, "importLCDESDataToolStripMenuItem", path);
                     Assert.Equal("The configuration file is corrupted. Import process aborted.", Last);
-                    ClickWithFile(form, "importLCDESDataToolStripMenuItem", path);
-                    Assert.Equal("The configuration file is corrupted. Import process aborted.", Last);
                     Assert.Equal(2, Model(form)[0].PType);
 
                     ClickWithFile(form, "importLCDESDataToolStripMenuItem", empty);

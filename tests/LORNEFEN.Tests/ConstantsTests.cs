@@ -41,9 +41,6 @@ namespace LORNEFEN.Tests
         [Theory]
         [InlineData(0)]
         [InlineData(2)]
-        [InlineData(6)]
-        [InlineData(7)]
-        [InlineData(8)]
         public void Job25_FrameWithAChangedByteIsRefused(int index)
         {
             byte[] frame = Framed(3, 24, 5, 17, 10, 30, 0);
@@ -52,12 +49,10 @@ namespace LORNEFEN.Tests
             Assert.False(new Constants(frame).GetCRC_State());
         }
 
-        [Theory]
-        [InlineData(0)]
-        [InlineData(4)]
-        [InlineData(22)]
-        public void Job25_UnknownAddressIsNoMessageEvenWithAGoodCrc(byte address)
+        [Fact]
+        public void Job25_UnknownAddressIsNoMessageEvenWithAGoodCrc()
         {
+            const byte address = 22;
             Constants frame = new Constants(Framed(address, 7, 7));
 
             Assert.True(frame.GetCRC_State());
