@@ -4,10 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
@@ -16,8 +12,8 @@ namespace LORNEFEN.Tests
 {
     /// <summary>
     /// The jobs that run against the board over Wi-Fi (issue 3): connect, firmware detection,
-    /// read, send, slope calibration, reset, first-time Wi-Fi configuration, and the retry rules
-    /// of the read and of the write.
+    /// read, send, slope calibration, reset, first-time Wi-Fi configuration, and the read's retry
+    /// rule (the write's is in SlipTests).
     /// </summary>
     public class WifiJobsTests
     {
@@ -268,83 +264,6 @@ namespace LORNEFEN.Tests
                     Assert.DoesNotContain(board.Received, r => r.StartsWith("getPR2D"));
                     Assert.NotEqual("Read Completed.", Status(form));
                 });
-            }
-        }
-
-        [Fact]
-        public void NotOkIsAnsweredBySendingTheSameFrameAgain()
-        {
-            // A board of the test's own: it answers the handshake, gives empty replies to the
-            // reads, answers the first write frame with NOTOK and the second with OK, and then
-            // stops answering.
-            List<string> frames = new List<string>();
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 23);
-            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            listener.Start();
-            TcpClient client = null;
-            Task board = Task.Run(() =>
-            {
-                client = listener.AcceptTcpClient();
-                NetworkStream stream = client.GetStream();
-                byte[] bytes = new byte[4096];
-                string pending = "";
-                int n;
-                while ((n = stream.Read(bytes, 0, bytes.Length)) > 0)
-                {
-                    pending += Encoding.ASCII.GetString(bytes, 0, n);
-                    string reply;
-                    int frameAt = pending.IndexOf("$$>");
-                    if (frameAt >= 0 && pending.EndsWith("-?]"))
-                    {
-                        lock (frames)
-                        {
-                            frames.Add(pending.Substring(frameAt));
-                            reply = frames.Count == 1 ? "NOTOK" : frames.Count == 2 ? "OK" : null;
-                        }
-                        if (reply == null)
-                            break;
-                    }
-                    else if (frameAt < 0 && pending.Contains("WIFI_CONFIG_START"))
-                        reply = "WIFI_MODE_LOCKED";
-                    else if (frameAt < 0 && pending.Contains("getFLDFW"))
-                        reply = "FW_V," + Board.Firmware72 + ",";
-                    else if (frameAt < 0 && Regex.IsMatch(pending, "getPR[1-5]D"))
-                        reply = "##END##";
-                    else
-                        continue;
-                    pending = "";
-                    byte[] answer = Encoding.ASCII.GetBytes(reply + "\r\n");
-                    stream.Write(answer, 0, answer.Length);
-                }
-            });
-            try
-            {
-                Ui.Run(() =>
-                {
-                    LCDES form = Connect();
-                    try
-                    {
-                        Ui.Get<ToolStripItem>(form, "toolStripSendFld").PerformClick();
-                        Ui.WaitFor(() => { lock (frames) return frames.Count == 3; });
-                    }
-                    finally
-                    {
-                        // The send is left waiting for the second probe's answer; its timeout
-                        // timer is static and must not fire into the next test.
-                        Ui.Call(typeof(LCDES), "StopFLDCommunication");
-                    }
-                });
-                lock (frames)
-                {
-                    Assert.Contains("[?-0;", frames[0]);
-                    Assert.Equal(frames[0], frames[1]);
-                    Assert.Contains("[?-1;", frames[2]);
-                }
-            }
-            finally
-            {
-                listener.Stop();
-                client?.Close();
             }
         }
 
