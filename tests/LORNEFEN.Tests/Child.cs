@@ -39,9 +39,7 @@ namespace LORNEFEN.Tests
                 watch.Start();
 
                 LCDES form = Ui.Start();
-                ToolStripComboBox ports = Ui.Get<ToolStripComboBox>(form, "cboPorts");
-                Ui.Call(form, "SearchSerialComunicationPeripheral", ports, EventArgs.Empty);
-                ports.SelectedItem = ports.Items.Cast<string>().First(p => p.StartsWith("FLD-"));
+                Ui.Choose(form, Environment.GetEnvironmentVariable("STUB_WIFI_SSIDS").Split(';')[0]);
                 if (args[0] == "--close")
                 {
                     Ui.WaitFor(() => Ui.Get<ToolStripStatusLabel>(form, "toolStripStatusLabelInfo").Text == "Read Completed.");

@@ -58,9 +58,7 @@ namespace LORNEFEN.Tests
                 Ui.Run(() =>
                 {
                     LCDES form = Ui.Start();
-                    ToolStripComboBox ports = C<ToolStripComboBox>(form, "cboPorts");
-                    Ui.Call(ports, "OnDropDown", EventArgs.Empty);
-                    ports.SelectedItem = Network;
+                    Ui.Choose(form, Network);
                     ToolStripStatusLabel status = C<ToolStripStatusLabel>(form, "toolStripStatusLabelInfo");
                     Ui.WaitFor(() => firmware == Board.Firmware72 ? status.Text == "Read Completed." : Ui.Messages.Count > 0);
                     form.Activate();

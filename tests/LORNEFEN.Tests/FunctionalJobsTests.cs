@@ -30,7 +30,7 @@ namespace LORNEFEN.Tests
             {
                 Ui.Run(() =>
                 {
-                    LCDES form = Connect();
+                    LCDES form = Ui.Connect(Ssid);
                     EnterFunctionalMode(form, UnreadKey);
                     Assert.Contains(Ui.Get<TabPage>(form, "TAB_PROG"), Ui.Get<TabControl>(form, "tabControlSettings").TabPages.Cast<TabPage>());
 
@@ -57,7 +57,7 @@ namespace LORNEFEN.Tests
             {
                 Ui.Run(() =>
                 {
-                    LCDES form = Connect();
+                    LCDES form = Ui.Connect(Ssid);
                     EnterFunctionalMode(form, UnreadKey);
 
                     // The operator does not confirm output A (the box is closed unanswered).
@@ -221,17 +221,6 @@ namespace LORNEFEN.Tests
             {
                 File.Delete(LogFile);
             }
-        }
-
-        private static LCDES Connect()
-        {
-            LCDES form = Ui.Start();
-            ToolStripComboBox ports = Ui.Get<ToolStripComboBox>(form, "cboPorts");
-            Ui.Call(form, "SearchSerialComunicationPeripheral", ports, EventArgs.Empty);
-            ports.SelectedItem = Ssid;
-            ToolStripStatusLabel info = Ui.Get<ToolStripStatusLabel>(form, "toolStripStatusLabelInfo");
-            Ui.WaitFor(() => info.Text == "Read Completed.");
-            return form;
         }
 
         /// <summary>

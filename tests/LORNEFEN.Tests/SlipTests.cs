@@ -39,13 +39,7 @@ namespace LORNEFEN.Tests
                 {
                     Ui.Run(() =>
                     {
-                        LCDES form = Ui.Start();
-                        ToolStripComboBox ports = Ui.Get<ToolStripComboBox>(form, "cboPorts");
-                        Ui.Call(form, "SearchSerialComunicationPeripheral", ports, EventArgs.Empty);
-                        ports.SelectedItem = Ssid;
-                        ToolStripStatusLabel info = Ui.Get<ToolStripStatusLabel>(form, "toolStripStatusLabelInfo");
-                        Ui.WaitFor(() => info.Text == "Read Completed.");
-                        body(form);
+                        body(Ui.Connect(Ssid));
                     });
                 }
             }

@@ -96,6 +96,27 @@ namespace LORNEFEN.Tests
             return form;
         }
 
+        /// <summary>
+        /// Opens the port list and chooses a network in it, as a user does.
+        /// </summary>
+        public static void Choose(LCDES form, string network)
+        {
+            ToolStripComboBox ports = Get<ToolStripComboBox>(form, "cboPorts");
+            Call(ports, "OnDropDown", EventArgs.Empty);
+            ports.SelectedItem = network;
+        }
+
+        /// <summary>
+        /// Starts the window, connects to the board's network and waits for the automatic read.
+        /// </summary>
+        public static LCDES Connect(string network)
+        {
+            LCDES form = Start();
+            Choose(form, network);
+            WaitFor(() => Get<ToolStripStatusLabel>(form, "toolStripStatusLabelInfo").Text == "Read Completed.");
+            return form;
+        }
+
         private static void AnswerDialogs()
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())

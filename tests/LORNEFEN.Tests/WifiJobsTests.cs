@@ -44,8 +44,8 @@ namespace LORNEFEN.Tests
                     ToolStripItem status = Ui.Get<ToolStripItem>(form, "toolStripStatusLabelInfo");
                     status.TextChanged += (s, e) => statuses.Add(status.Text);
 
-                    Choose(form, Network);
-                    WaitForRead(form);
+                    Ui.Choose(form, Network);
+                    Ui.WaitFor(() => Status(form) == "Read Completed.");
 
                     Assert.Contains("FLD Connected by WiFi", statuses);
                     ToolStripItem icon = Ui.Get<ToolStripItem>(form, "lblUsbStatus");
@@ -67,7 +67,7 @@ namespace LORNEFEN.Tests
                 Ui.Run(() =>
                 {
                     LCDES form = Ui.Start();
-                    Choose(form, "FLD-9999-0000");
+                    Ui.Choose(form, "FLD-9999-0000");
 
                     Assert.StartsWith("CROSS-NETWORK ERROR!", Assert.Single(Ui.Messages));
                     Assert.False(Ui.Get<ToolStripItem>(form, "lblUsbStatus").Visible);
@@ -90,7 +90,7 @@ namespace LORNEFEN.Tests
                     LCDES form = Ui.Start();
                     try
                     {
-                        Choose(form, Network);
+                        Ui.Choose(form, Network);
                         Ui.WaitFor(() => Ui.Messages.Contains(message));
 
                         ToolStripComboBox list = Ui.Get<ToolStripComboBox>(form, "toolStripComboBoxFLDModeSelection");
@@ -115,7 +115,7 @@ namespace LORNEFEN.Tests
             {
                 Ui.Run(() =>
                 {
-                    LCDES form = Connect();
+                    LCDES form = Ui.Connect(Network);
 
                     IList elements = Ui.Get<IList>(form, "Elements");
                     Assert.Equal(12345, Ui.Get<int>(elements[0], "ProbeSN"));
@@ -138,7 +138,7 @@ namespace LORNEFEN.Tests
             {
                 Ui.Run(() =>
                 {
-                    LCDES form = Connect();
+                    LCDES form = Ui.Connect(Network);
                     Ui.Get<TextBox>(form, "textBox_LevelDelay").Text = "4000";
 
                     Ui.Get<ToolStripItem>(form, "toolStripSendFld").PerformClick();
@@ -162,7 +162,7 @@ namespace LORNEFEN.Tests
             {
                 Ui.Run(() =>
                 {
-                    LCDES form = Connect();
+                    LCDES form = Ui.Connect(Network);
                     Ui.Get<CheckBox>(form, "checkBoxVolumeSetSlope").Checked = true;
 
                     SetupTilt tilt = Application.OpenForms.OfType<SetupTilt>().Single();
@@ -187,7 +187,7 @@ namespace LORNEFEN.Tests
             {
                 Ui.Run(() =>
                 {
-                    LCDES form = Connect();
+                    LCDES form = Ui.Connect(Network);
                     Answer("Are you sure you want to restart the FLD?", DialogResult.Yes);
 
                     Ui.Get<ToolStripItem>(form, "toolStripResetBtn").PerformClick();
@@ -257,7 +257,7 @@ namespace LORNEFEN.Tests
                 Ui.Run(() =>
                 {
                     LCDES form = Ui.Start();
-                    Choose(form, Network);
+                    Ui.Choose(form, Network);
                     Ui.WaitFor(() => Ui.Messages.Contains("Timeout receiving data from FLD. The process has been aborted."));
 
                     Assert.Equal(5, board.Received.Count(r => r.StartsWith("getPR1D")));
@@ -267,31 +267,9 @@ namespace LORNEFEN.Tests
             }
         }
 
-        // Opens the port list and chooses a network in it, as a user does.
-        private static void Choose(LCDES form, string network)
-        {
-            ToolStripComboBox ports = Ui.Get<ToolStripComboBox>(form, "cboPorts");
-            Ui.Call(form, "SearchSerialComunicationPeripheral", ports, EventArgs.Empty);
-            ports.SelectedItem = network;
-        }
-
-        // Starts the window and connects to the board, which is then read automatically.
-        private static LCDES Connect()
-        {
-            LCDES form = Ui.Start();
-            Choose(form, Network);
-            WaitForRead(form);
-            return form;
-        }
-
         private static string Status(LCDES form)
         {
             return Ui.Get<ToolStripItem>(form, "toolStripStatusLabelInfo").Text;
-        }
-
-        private static void WaitForRead(LCDES form)
-        {
-            Ui.WaitFor(() => Status(form) == "Read Completed.");
         }
 
         // Answers the next message box whose text starts so with the button given, as a user does;
