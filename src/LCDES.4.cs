@@ -172,8 +172,8 @@ namespace LORNEFEN
                     }
                     for (int i = 0; i < Elements.Count; i++)
                     {
-                        // Mode 1 copies VisyProbeSelection but not ID_MODBUS or the Modbus map,
-                        // and it does not set MODBUS_Update.
+                        // Mode 1 copies VisyProbeSelection and the VISY ID but not ID_MODBUS or
+                        // the Modbus map, and it does not set MODBUS_Update.
                         Elements[i].DisplayViewConfig = tempElement.DisplayViewConfig;
                         Elements[i].DelayPage4_VisyModbusHectronic = tempElement.DelayPage4_VisyModbusHectronic;
                         Elements[i].BAUDRATE_MODBUS_NUM = tempElement.BAUDRATE_MODBUS_NUM;
@@ -187,6 +187,7 @@ namespace LORNEFEN
                         Elements[i].WIFI_Update = true;
 
                         Elements[i].VisyProbeSelection = tempElement.VisyProbeSelection;
+                        Elements[i].ID_PROGRAM = tempElement.ID_PROGRAM;
                     }
                     break;
                 case 2:
@@ -206,6 +207,7 @@ namespace LORNEFEN
                         Elements[i].BAUDRATE_MODBUS = tempElement.BAUDRATE_MODBUS;
                         Elements[i].DisplayViewConfig = tempElement.DisplayViewConfig;
                         Elements[i].DelayPage4_VisyModbusHectronic = tempElement.DelayPage4_VisyModbusHectronic;
+                        Elements[i].Modbus_DataMap_Grp1 = tempElement.Modbus_DataMap_Grp1;
                         Elements[i].Modbus_TypeMap_Grp1 = tempElement.Modbus_TypeMap_Grp1;
                         Elements[i].FLD_MODE = tempElement.FLD_MODE;
 

@@ -582,6 +582,7 @@ namespace LORNEFEN
                 buttonExportAllTableProbe1.Enabled = false;
                 dataGridView1.AllowUserToAddRows = false;
                 buttonDeleteAllTableProbe1.Enabled = false;
+                UpdatePointsUI();
             }
         }
 

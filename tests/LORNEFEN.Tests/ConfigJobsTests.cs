@@ -15,6 +15,9 @@ namespace LORNEFEN.Tests
     public class ConfigJobsTests
     {
         private const string Network = "FLD-1234-5678";
+        private const string Completed = "Writing process completed successfully.";
+
+        private static Board board;
 
         private static T C<T>(LCDES form, string name)
         {
@@ -53,7 +56,7 @@ namespace LORNEFEN.Tests
         private static void WithBoard(Action<LCDES> body, string firmware = Board.Firmware72, string table = "0,0 100,1000 200,2500")
         {
             Environment.SetEnvironmentVariable("STUB_WIFI_SSIDS", Network);
-            using (new Board(firmware, "2.5", Probe(table)))
+            using (board = new Board(firmware, "2.5", Probe(table)))
             {
                 Ui.Run(() =>
                 {
@@ -108,12 +111,16 @@ namespace LORNEFEN.Tests
         }
 
         /// <summary>
-        /// Moves the focus from the page to the tab strip. Mono's TabControl throws when the page
-        /// holding the focus is removed and no page is left (Windows just moves the focus).
+        /// Clicks the button or menu item, leaving the focus where it is, waits until the board
+        /// has stored the five probes and gives its stored frames' fields.
         /// </summary>
-        private static void Unfocus(LCDES form)
+        private static string[][] Send(LCDES form, string item)
         {
-            C<TabControl>(form, "tabControlSettings").Focus();
+            int before = Ui.Messages.Count(m => m == Completed);
+            Press(form, item);
+            Ui.WaitFor(() => Ui.Messages.Count(m => m == Completed) > before);
+            Ui.WaitFor(() => C<ToolStripItem>(form, "toolStripResetBtn").Enabled);
+            return File.ReadAllLines(board.MemoryFile).Select(l => l.Split(';')).ToArray();
         }
 
         private static string Last
@@ -127,6 +134,11 @@ namespace LORNEFEN.Tests
         private static void ClickWithFile(LCDES form, string item, string path)
         {
             Ui.Files.Enqueue(path);
+            Press(form, item);
+        }
+
+        private static void Press(LCDES form, string item)
+        {
             object control = Ui.Get(form, item);
             if (control is Button button)
                 button.PerformClick();
@@ -361,6 +373,7 @@ namespace LORNEFEN.Tests
                 ConfirmNext("All the rows");
                 C<Button>(form, "buttonDeleteAllTableProbe1").PerformClick();
                 Assert.Equal(new[] { 1, 0, 0 }, new[] { probe.LAST_TablePoint, probe.getLevel(1), probe.getVolume(2) });
+                Assert.Equal("Points : 1", C<Label>(form, "lblTotalPoints").Text);
                 Assert.False(C<Button>(form, "buttonExportAllTableProbe1").Enabled);
             });
         }
@@ -494,6 +507,13 @@ namespace LORNEFEN.Tests
                     Assert.Equal(new[] { 2500, 4000, 5000, 6000 }, new int[] { probe.DelayPage0_Summary, probe.DelayPage1_Complete, probe.DelayPage2_All_Tank, probe.DelayPage3_Alarm });
                     Assert.Equal(new long[] { 3, 38400, 9600, 2 }, new long[] { probe.BAUDRATE_MODBUS, probe.BAUDRATE_MODBUS_NUM, probe.Huart1_Baudrate, probe.DisplayViewConfig >> 4 });
                 }
+
+                // The page's Apply sends the configuration to the board. Mono leaves the page shown
+                // after the read blank (its TabControl does not show the page that moves into the
+                // place of a removed selected one), so the user opens it again from a probe's tabs.
+                ShowProbe(form, "TAB_SETTINGS");
+                string[] stored = Send(form, "buttonApplayDisplaySetting")[0];
+                Assert.Equal(new[] { "2500", "4000", "5000", "6000", "38400", "33" }, new[] { stored[18], stored[19], stored[20], stored[21], stored[17], stored[29] });
             });
         }
 
@@ -584,6 +604,14 @@ namespace LORNEFEN.Tests
                     C<ComboBox>(form, "comboBoxHECTRON_ID").SelectedIndex = 2;
                     Assert.Equal(new[] { true, true, false }, new[] { "textBox_CFG_ID_2", "textBox_CFG_ID_3", "textBox_CFG_ID_4" }.Select(n => C<TextBox>(form, n).Enabled));
                     Assert.Equal(3, Model(form)[4].ID_PROGRAM);
+                    // Each capacity caption ends before its box, which fits in the group.
+                    for (int i = 1; i <= 5; i++)
+                    {
+                        Label caption = C<Label>(form, "Hec_Lbl_V_Tot_" + i);
+                        TextBox box = C<TextBox>(form, "Hec_TBox_V_Tot_" + i);
+                        Assert.StartsWith("Volume Tot [", caption.Text);
+                        Assert.True(caption.Right <= box.Left && box.Right <= box.Parent.ClientSize.Width, caption.Text);
+                    }
 
                     Type(form, "textBox_CFG_ID_1", "7");
                     Leave(Type(form, "textBox_CFG_ID_2", "7"));
@@ -646,8 +674,11 @@ namespace LORNEFEN.Tests
                 Assert.Equal("A Display time of 0 msec will not show the page.", Last);
                 Assert.Equal(0, Model(form)[4].DelayPage4_VisyModbusHectronic);
 
+                // Each probe the board stores carries the Modbus ID and register map.
+                foreach (string[] stored in Send(form, "toolStripSendFld"))
+                    Assert.Equal(new[] { "7", "1282", "1", "2" }, new[] { stored[16], stored[22], stored[23], stored[32] });
+
                 // VISY on firmware 7.2 selects up to 16 probes as a bit mask.
-                Unfocus(form);
                 modes.SelectedItem = "VISY - COMM DISPLAY";
                 C<CheckBox>(form, "checkBox1").Checked = true;
                 C<CheckBox>(form, "checkBox3").Checked = true;
@@ -665,6 +696,10 @@ namespace LORNEFEN.Tests
                 Enter(Type(form, "textBoxVISYDisplayTime", "500"));
                 Assert.StartsWith("The display time must be between 1000 msec and 10000 msec.", Last);
                 Assert.Equal(1000, Model(form)[4].DelayPage4_VisyModbusHectronic);
+
+                // Each probe the board stores carries the VISY ID.
+                foreach (string[] stored in Send(form, "toolStripSendFld"))
+                    Assert.Equal(new[] { "4", "1" }, new[] { stored[31], stored[32] });
             });
         }
 
@@ -686,7 +721,6 @@ namespace LORNEFEN.Tests
                 Assert.Equal("Password1", Model(form)[4].SSID_PASSWORD);
 
                 Type(form, "textBoxWifiPassWord", "NewSecret9");
-                Unfocus(form);
                 C<Button>(form, "buttonWiFiApply").PerformClick();
 
                 Assert.StartsWith("WiFi configuration updated.\n\nStatus: ENABLED\nSSID: " + Network, Last);
@@ -717,7 +751,6 @@ namespace LORNEFEN.Tests
                 Assert.True(apply.Enabled);
 
                 Type(form, "textBoxWifiPassWord", "Secret123");
-                Unfocus(form);
                 apply.PerformClick();
                 Assert.StartsWith("WiFi configuration confirmed.\nStatus: ENABLED (Initial Setup)\nSSID: FLD-1234-5678", Last);
                 Assert.True(Model(form).All(p => p.WIFI_State && p.WIFI_Update && p.SSID_PASSWORD == "Secret123"));

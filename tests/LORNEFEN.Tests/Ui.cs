@@ -151,7 +151,7 @@ namespace LORNEFEN.Tests
             while (!condition())
             {
                 if (DateTime.Now > end)
-                    throw new TimeoutException("The condition did not come true in time.");
+                    throw new TimeoutException("The condition did not come true in time. Messages: " + string.Join(" | ", Messages));
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
