@@ -9,6 +9,8 @@ namespace LORNEFEN.Tests
     /// The test project's entry point, for the jobs that end the process or read the command
     /// line (Environment.GetCommandLineArgs). It does what a user does: starts the console and
     /// chooses the board's network; then
+    /// - "--manual" (job 22, where the manual is looked for beside the executable): before
+    ///   choosing, Help → User manual; the messages it shows are printed;
     /// - "--config-wifi SSID PASSWORD" (job 18): the final "configuration transmitted" box is left
     ///   open, so the restart that would end the process never happens; its text is printed;
     /// - "--close" (job 23): with the state the .elf key sets, File → Close.
@@ -39,6 +41,13 @@ namespace LORNEFEN.Tests
                 watch.Start();
 
                 LCDES form = Ui.Start();
+                if (args[0] == "--manual")
+                {
+                    Ui.Get<ToolStripMenuItem>(form, "userManualToolStripMenuItem").PerformClick();
+                    Console.WriteLine("Messages: " + string.Join(" | ", Ui.Messages));
+                    Console.Out.Flush();
+                    Environment.Exit(0);
+                }
                 Ui.Choose(form, Environment.GetEnvironmentVariable("STUB_WIFI_SSIDS").Split(';')[0]);
                 if (args[0] == "--close")
                 {

@@ -12,18 +12,24 @@ namespace LORNEFEN.Tests
     /// </summary>
     public class MenuJobsTests
     {
+        // The console looks for the manual beside its executable, so it runs in a child process
+        // started from the tests' output folder, where the build copies the manual.
         [Fact]
-        public void Job22_UserManualMissingShowsItsNotFoundMessage()
+        public void Job22_UserManualOpensTheShippedManual()
         {
-            Ui.Run(() =>
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(Board.Output, "LORNEFEN.Tests.exe") + "\" --manual")
             {
-                Assert.False(File.Exists(Path.Combine(Application.StartupPath, "Documentation", "FLD_Console_User_Manual.pdf")));
-                LCDES form = Ui.Start();
-
-                Ui.Get<ToolStripMenuItem>(form, "userManualToolStripMenuItem").PerformClick();
-
-                Assert.Equal(new[] { "The user manual was not found in the application directory." }, Ui.Messages);
-            });
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            using (Process child = Process.Start(start))
+            {
+                string output = child.StandardOutput.ReadToEnd();
+                Assert.True(child.WaitForExit(30000), "The console did not end.");
+                // The manual is found; where no PDF viewer is installed, opening it fails with the
+                // code's own message.
+                Assert.Matches("^Messages:( Unable to open the PDF file: .*)?$", output.Trim());
+            }
         }
 
         // File → close ends the process (Environment.Exit), so the console runs in a child process.
