@@ -15,7 +15,6 @@ namespace LORNEFEN.Tests
     public class ConfigJobsTests
     {
         private const string Network = "FLD-1234-5678";
-        private const string Completed = "Writing process completed successfully.";
 
         private static Board board;
 
@@ -116,9 +115,9 @@ namespace LORNEFEN.Tests
         /// </summary>
         private static string[][] Send(LCDES form, string item)
         {
-            int before = Ui.Messages.Count(m => m == Completed);
+            int before = Ui.Messages.Count(m => m == WifiJobsTests.Completed);
             Press(form, item);
-            Ui.WaitFor(() => Ui.Messages.Count(m => m == Completed) > before);
+            Ui.WaitFor(() => Ui.Messages.Count(m => m == WifiJobsTests.Completed) > before);
             Ui.WaitFor(() => C<ToolStripItem>(form, "toolStripResetBtn").Enabled);
             return File.ReadAllLines(board.MemoryFile).Select(l => l.Split(';')).ToArray();
         }
@@ -144,27 +143,6 @@ namespace LORNEFEN.Tests
                 button.PerformClick();
             else
                 ((ToolStripItem)control).PerformClick();
-        }
-
-        /// <summary>
-        /// Answers the message box that starts with the text with OK, as a user who confirms.
-        /// </summary>
-        private static void ConfirmNext(string start)
-        {
-            Ui.Unanswered = start;
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                {
-                    if (((string)Ui.Get(box, "msgbox_text")).StartsWith(start))
-                    {
-                        timer.Dispose();
-                        box.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-                    }
-                }
-            };
-            timer.Start();
         }
 
         private static uint Crc32(byte[] data, int length)
@@ -218,8 +196,8 @@ namespace LORNEFEN.Tests
                     Type(form, "textBox_LevelDelay", "4000");
                     C<ComboBox>(form, "comboBoxRegion").SelectedIndex = 3;
                     ShowProbe(form, "LOOKUPTABLE_P1");
-                    ConfirmNext("All the rows");
-                    C<Button>(form, "buttonDeleteAllTableProbe1").PerformClick();
+                    using (Ui.Answer("All the rows", DialogResult.OK))
+                        C<Button>(form, "buttonDeleteAllTableProbe1").PerformClick();
                     Assert.Equal(4000, Model(form)[0].DelayPage0_Summary);
                     Assert.Equal(1, Model(form)[0].LAST_TablePoint);
 
@@ -370,8 +348,8 @@ namespace LORNEFEN.Tests
                 Assert.Equal("All the rows in the table will be deleted.\nAre you sure you want to proceed?.", Last);
                 Assert.Equal(3, probe.LAST_TablePoint);
 
-                ConfirmNext("All the rows");
-                C<Button>(form, "buttonDeleteAllTableProbe1").PerformClick();
+                using (Ui.Answer("All the rows", DialogResult.OK))
+                    C<Button>(form, "buttonDeleteAllTableProbe1").PerformClick();
                 Assert.Equal(new[] { 1, 0, 0 }, new[] { probe.LAST_TablePoint, probe.getLevel(1), probe.getVolume(2) });
                 Assert.Equal("Points : 1", C<Label>(form, "lblTotalPoints").Text);
                 Assert.False(C<Button>(form, "buttonExportAllTableProbe1").Enabled);

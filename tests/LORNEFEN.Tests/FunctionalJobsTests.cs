@@ -34,7 +34,7 @@ namespace LORNEFEN.Tests
                     EnterFunctionalMode(form, UnreadKey);
                     Assert.Contains(Ui.Get<TabPage>(form, "TAB_PROG"), Ui.Get<TabControl>(form, "tabControlSettings").TabPages.Cast<TabPage>());
 
-                    using (Answer("Has Output", DialogResult.Yes))
+                    using (Ui.Answer("Has Output", DialogResult.Yes))
                     {
                         Ui.Get<Button>(form, "buttonRunAllTest").PerformClick();
                         Ui.WaitFor(() => Ui.Messages.Contains("All tests completed successfully!"));
@@ -205,7 +205,7 @@ namespace LORNEFEN.Tests
                     LCDES second = Ui.Start();
                     Ui.Set(second, "testModeKeyPath", UnreadKey);
                     FileStream holder = new FileStream(LogFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
-                    using (Answer("Cannot write to 'programming_log.csv'", DialogResult.Retry, () => holder.Dispose()))
+                    using (Ui.Answer("Cannot write to 'programming_log.csv'", DialogResult.Retry, () => holder.Dispose()))
                     {
                         second.Close();
                     }
@@ -234,30 +234,6 @@ namespace LORNEFEN.Tests
             if (!modes.Items.Contains("FUNCTIONAL TEST"))
                 modes.Items.Add("FUNCTIONAL TEST");
             modes.SelectedItem = "FUNCTIONAL TEST";
-        }
-
-        /// <summary>
-        /// Answers the message boxes whose text starts so, as an operator would, until disposed.
-        /// </summary>
-        private static IDisposable Answer(string start, DialogResult result, Action before = null)
-        {
-            Ui.Unanswered = start;
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                {
-                    string text = Ui.Get<string>(box, "msgbox_text");
-                    if (text.StartsWith(start) && box.DialogResult == DialogResult.None)
-                    {
-                        Ui.Messages.Add(text);
-                        before?.Invoke();
-                        box.DialogResult = result;
-                    }
-                }
-            };
-            timer.Start();
-            return timer;
         }
     }
 }

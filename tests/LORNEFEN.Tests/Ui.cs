@@ -227,5 +227,29 @@ namespace LORNEFEN.Tests
         {
             Call(form, handler, sender ?? form, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Answers the message boxes whose text starts so, as an operator would, until disposed.
+        /// </summary>
+        public static IDisposable Answer(string start, DialogResult result, Action before = null)
+        {
+            Unanswered = start;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    string text = Get<string>(box, "msgbox_text");
+                    if (text.StartsWith(start) && box.DialogResult == DialogResult.None)
+                    {
+                        Messages.Add(text);
+                        before?.Invoke();
+                        box.DialogResult = result;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
     }
 }

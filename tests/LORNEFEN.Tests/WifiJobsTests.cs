@@ -18,7 +18,7 @@ namespace LORNEFEN.Tests
     public class WifiJobsTests
     {
         private const string Network = "FLD-1234-5678";
-        private const string Completed = "Writing process completed successfully.";
+        internal const string Completed = "Writing process completed successfully.";
 
         // Probe 1 as the console writes it (write layout, 0-based index): serial 12345, HH alarm
         // 140, a two-point table (0,0) (1000,1000) and the console's defaults elsewhere.
@@ -188,9 +188,10 @@ namespace LORNEFEN.Tests
                 Ui.Run(() =>
                 {
                     LCDES form = Ui.Connect(Network);
-                    Answer("Are you sure you want to restart the FLD?", DialogResult.Yes);
-
-                    Ui.Get<ToolStripItem>(form, "toolStripResetBtn").PerformClick();
+                    using (Ui.Answer("Are you sure you want to restart the FLD?", DialogResult.Yes))
+                    {
+                        Ui.Get<ToolStripItem>(form, "toolStripResetBtn").PerformClick();
+                    }
                     Ui.WaitFor(() => Status(form) == "FLD Reset completed. Select port to reconnect.");
                     Ui.WaitFor(() => board.Received.Contains("RESET_FLD"));
 
@@ -270,25 +271,6 @@ namespace LORNEFEN.Tests
         private static string Status(LCDES form)
         {
             return Ui.Get<ToolStripItem>(form, "toolStripStatusLabelInfo").Text;
-        }
-
-        // Answers the next message box whose text starts so with the button given, as a user does;
-        // the harness leaves it open for this.
-        private static void Answer(string text, DialogResult button)
-        {
-            Ui.Unanswered = text;
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                Form box = Application.OpenForms.Cast<Form>()
-                    .FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && Ui.Get<string>(f, "msgbox_text").StartsWith(text));
-                if (box == null)
-                    return;
-                timer.Dispose();
-                Ui.Unanswered = null;
-                box.DialogResult = button;
-            };
-            timer.Start();
         }
     }
 }
