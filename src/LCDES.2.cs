@@ -373,6 +373,9 @@ namespace LORNEFEN
                 tabControlSettings.TabPages.Remove(CFG_P1);
                 tabControlSettings.TabPages.Remove(ALARM_P1);
                 tabControlSettings.TabPages.Remove(LOOKUPTABLE_P1);
+                // Mono does not show the page that moves into the place of a removed selected page;
+                // on Windows the page is already shown and this changes nothing.
+                TAB_SETTINGS.Show();
                 CBoxProbeSelect.Text = "";
             }
         }

@@ -463,6 +463,7 @@ namespace LORNEFEN.Tests
             WithBoard(form =>
             {
                 Assert.Equal(C<TabPage>(form, "TAB_SETTINGS"), C<TabControl>(form, "tabControlSettings").SelectedTab);
+                Assert.True(C<TabPage>(form, "TAB_SETTINGS").Visible);
                 Type(form, "textBox_LevelDelay", "2500");
                 Type(form, "textBox_VolumeDelay", "4000");
                 Type(form, "textBox_TemperatureDelay", "5000");
@@ -486,10 +487,7 @@ namespace LORNEFEN.Tests
                     Assert.Equal(new long[] { 3, 38400, 9600, 2 }, new long[] { probe.BAUDRATE_MODBUS, probe.BAUDRATE_MODBUS_NUM, probe.Huart1_Baudrate, probe.DisplayViewConfig >> 4 });
                 }
 
-                // The page's Apply sends the configuration to the board. Mono leaves the page shown
-                // after the read blank (its TabControl does not show the page that moves into the
-                // place of a removed selected one), so the user opens it again from a probe's tabs.
-                ShowProbe(form, "TAB_SETTINGS");
+                // The page's Apply sends the configuration to the board.
                 string[] stored = Send(form, "buttonApplayDisplaySetting")[0];
                 Assert.Equal(new[] { "2500", "4000", "5000", "6000", "38400", "33" }, new[] { stored[18], stored[19], stored[20], stored[21], stored[17], stored[29] });
             });
