@@ -37,8 +37,9 @@ namespace LORNEFEN
         }
 
         /// <summary>
-        /// Builds an outgoing frame for the given address. Payload bytes stay zero except in the
-        /// clock frame; the CRC is appended and the body decoded before returning.
+        /// Builds an outgoing frame for the given address. Payload bytes stay zero except the
+        /// timestamps, which take the clock's date; the CRC is appended and the body decoded
+        /// before returning.
         /// </summary>
         public Constants(MESSAG_ADDR selectMessag)
         {
@@ -89,9 +90,13 @@ namespace LORNEFEN
                     break;
 
                 case MESSAG_ADDR.LCDES_PC_ALLARM_EVENT:
-                    arrayLength = 6;
+                    // Address, flag, two TID length bytes (no TID), timestamp and CRC, as
+                    // GetMessageSize gives for a TID of 0.
+                    arrayLength = 12;
                     array = new byte[arrayLength];
                     array[0] = (byte)MESSAG_ADDR.LCDES_PC_ALLARM_EVENT;
+                    // The six timestamp bytes before the CRC take the clock frame's date.
+                    Array.Copy(new Constants(MESSAG_ADDR.PC_LCDES_DATETIME).array, 1, array, arrayLength - 8, 6);
 
                     break;
 
@@ -111,9 +116,11 @@ namespace LORNEFEN
 
                 case MESSAG_ADDR.LCDES_PC_START_INFO:
 
-                    arrayLength = 9;
+                    // Address, flag, timestamp and CRC, as GetMessageSize gives.
+                    arrayLength = 10;
                     array = new byte[arrayLength];
                     array[0] = (byte)MESSAG_ADDR.LCDES_PC_START_INFO;
+                    Array.Copy(new Constants(MESSAG_ADDR.PC_LCDES_DATETIME).array, 1, array, arrayLength - 8, 6);
 
                     break;
             }
@@ -197,13 +204,14 @@ namespace LORNEFEN
 
         /// <summary>
         /// Replaces the frame and checks its CRC again. A frame with the same address byte as the
-        /// current one is ignored, so the frame, CRC state and body stay as they were.
+        /// current one is ignored, so the frame, CRC state and body stay as they were; the first
+        /// frame after the default constructor is always taken.
         /// </summary>
         public void SetMessageArray(byte[] newarray)
         {
             UInt16 crc_value = 0;
 
-            if ((newarray.Length != 0) & (newarray[0] == array[0])) return ;
+            if ((newarray.Length != 0) && (array != null) && (newarray[0] == array[0])) return ;
 
             this.arrayLength = newarray.Length;
             this.array = newarray;
@@ -211,6 +219,13 @@ namespace LORNEFEN
 
             // Cleared first so a true left from the previous frame can't survive a mismatch.
             CRC_IS_OK = false;
+
+            // An empty frame has no address and no CRC: it stays refused, with an empty body.
+            if (arrayLength == 0)
+            {
+                this.bodyMessag = new MESSAG_DATA();
+                return;
+            }
 
             if (arrayLength > 3)
             {

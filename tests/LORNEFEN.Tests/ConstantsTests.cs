@@ -11,18 +11,22 @@ namespace LORNEFEN.Tests
     /// </summary>
     public class ConstantsTests
     {
-        [Fact]
-        public void Job25_BuiltClockFrameChecksBackWithItsDate()
+        // The frames that carry a timestamp are built with the clock's date.
+        [Theory]
+        [InlineData(Addr.PC_LCDES_DATETIME)]
+        [InlineData(Addr.LCDES_PC_ALLARM_EVENT)]
+        [InlineData(Addr.LCDES_PC_START_INFO)]
+        public void Job25_BuiltClockFrameChecksBackWithItsDate(Addr address)
         {
             DateTime before = DateTime.Now.AddSeconds(-1);
-            byte[] wire = Ui.Get<byte[]>(new Constants(Addr.PC_LCDES_DATETIME), "array");
+            byte[] wire = Ui.Get<byte[]>(new Constants(address), "array");
 
             Constants received = new Constants(wire);
 
             Assert.True(received.GetCRC_State());
-            Assert.Equal(Addr.PC_LCDES_DATETIME, received.GetMESSAG_ADDR());
+            Assert.Equal(address, received.GetMESSAG_ADDR());
             Assert.Equal(received.GetMessageSize(wire[0]), wire.Length);
-            Assert.Equal(Framed(wire.Take(7).ToArray()), wire);
+            Assert.Equal(Framed(wire.Take(wire.Length - 2).ToArray()), wire);
             Assert.InRange(received.BodyMessag.Date, before, DateTime.Now);
         }
 
@@ -106,6 +110,14 @@ namespace LORNEFEN.Tests
             frame.SetMessageArray(Framed(20));
             Assert.Equal(Addr.LCDES_PC_ENDALARM, frame.GetMESSAG_ADDR());
             Assert.True(frame.GetCRC_State());
+
+            // A receiver made empty takes its first frame; an empty frame is no message.
+            Constants received = new Constants();
+            received.SetMessageArray(Framed(20));
+            Assert.True(received.GetCRC_State());
+            received.SetMessageArray(new byte[0]);
+            Assert.Equal(Addr.NOT_ADDRESS, received.GetMESSAG_ADDR());
+            Assert.False(received.GetCRC_State());
         }
 
         /// <summary>
