@@ -22,8 +22,8 @@ namespace LORNEFEN
 
         public static void Initialize()
         {
-            // Only a successful load sets _isLoaded, so after a missing file or a read error every
-            // lookup tries again and shows the message box again.
+            // A missing file or a read error is reported once, like a successful load: later
+            // lookups give the defaults without a message box each.
             if (_isLoaded) return;
 
             // Costruiamo il percorso assoluto nella cartella dell'eseguibile
@@ -35,6 +35,7 @@ namespace LORNEFEN
                 MessageBox.Show($"The firmware database file '{FileName}' was not found.\n\n" +
                                 $"Please ensure the file is present in the application directory.",
                                 "File Not Found", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                _isLoaded = true;
                 return;
             }
 
@@ -61,11 +62,9 @@ namespace LORNEFEN
                     // default.
                     string desc = parts.Length > 2 ? parts[2].Trim() : "";
 
-                    // Decimal is tried first, so an all-digit key such as "10" means ten, not
-                    // 0x10; keys with A to F fall through to hex. A later line with the same key
-                    // overwrites the earlier one.
-                    if (uint.TryParse(hexKey, out uint key) || 
-                        uint.TryParse(hexKey, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out key))
+                    // The key is hex even when it has only digits: "10" means 0x10. A later line
+                    // with the same key overwrites the earlier one.
+                    if (uint.TryParse(hexKey, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint key))
                     {
                         // Underscores become dots, so "1_2_3" is shown as "1.2.3".
                         _csvCache[key] = new FirmwareInfo { 
@@ -80,6 +79,7 @@ namespace LORNEFEN
             catch (Exception ex)
             {
                 MessageBox.Show($"Error while loading the firmware database:\n{ex.Message}", "Critical Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                _isLoaded = true;
             }
         }
 

@@ -48,8 +48,9 @@ namespace LORNEFEN.Tests
             Environment.SetEnvironmentVariable("FLD_WIFI_IP", "127.0.0.1");
             Environment.SetEnvironmentVariable("PATH", Path.Combine(Root, "stubs") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
             string csv = Path.Combine(Output, "firmware_versions.csv");
-            if (!File.ReadAllText(csv).Contains(Firmware72 + ";"))
-                File.AppendAllText(csv, Firmware72 + ";V7_2;Test firmware\n");
+            string row = uint.Parse(Firmware72).ToString("X8") + ";V7_2;Test firmware";
+            if (!File.ReadAllText(csv).Contains(row))
+                File.AppendAllText(csv, row + "\n");
         }
 
         public Board(string firmware = Firmware72, string tilt = "2.5", params string[] memory)
