@@ -79,14 +79,14 @@ namespace LORNEFEN
                             case 1:
                                 break;
                             case 2:
-                                // Convert.ToSingle parses with the current culture. The board's
-                                // '.' is swapped for ',' to match a comma-decimal culture.
+                                // The board's '.' is swapped for ',' and read in the comma-decimal
+                                // culture, whatever the PC's own.
                                 str = str.Replace('.', ',');
-                                Elements[nRow].POffset = Convert.ToSingle(str);
+                                Elements[nRow].POffset = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             case 3:
                                 str = str.Replace('.', ',');
-                                Elements[nRow].WPOffset = Convert.ToSingle(str);
+                                Elements[nRow].WPOffset = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             case 4:
                                 LAST_INDEX = firstInd;
@@ -118,39 +118,39 @@ namespace LORNEFEN
                                 break;
                             case 5:
                                 str = str.Replace('.', ',');
-                                Elements[nRow].AXPOffset = Convert.ToSingle(str);
+                                Elements[nRow].AXPOffset = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             case 6:
                                 str = str.Replace('.', ',');
-                                Elements[nRow].TILTOffset = Convert.ToSingle(str);
+                                Elements[nRow].TILTOffset = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             case 7:
                                 str = str.Replace('.', ',');
-                                Elements[nRow].LLAllarm = Convert.ToSingle(str);
+                                Elements[nRow].LLAllarm = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             case 8:
                                 str = str.Replace('.', ',');
-                                Elements[nRow].LAllarm = Convert.ToSingle(str);
+                                Elements[nRow].LAllarm = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             case 9:
                                 str = str.Replace('.', ',');
-                                Elements[nRow].HAllarm = Convert.ToSingle(str);
+                                Elements[nRow].HAllarm = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             case 10:
                                 str = str.Replace('.', ',');
-                                Elements[nRow].HHAllarm = Convert.ToSingle(str);
+                                Elements[nRow].HHAllarm = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             case 11:
                                 str = str.Replace('.', ',');
-                                Elements[nRow].WLAllarm = Convert.ToSingle(str);
+                                Elements[nRow].WLAllarm = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             case 12:
                                 str = str.Replace('.', ',');
-                                Elements[nRow].TLAllarm = Convert.ToSingle(str);
+                                Elements[nRow].TLAllarm = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             case 13:
                                 str = str.Replace('.', ',');
-                                Elements[nRow].THAllarm = Convert.ToSingle(str);
+                                Elements[nRow].THAllarm = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             case 14:
                                 Elements[nRow].DelayPage4_VisyModbusHectronic = short.Parse(str);
@@ -254,7 +254,7 @@ namespace LORNEFEN
                                 break;
                             case 243:
                                 str = str.Replace('.', ',');
-                                Elements[nRow].Spare_Version_1 = Convert.ToSingle(str);
+                                Elements[nRow].Spare_Version_1 = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             default:
                                 if (nwrote >= 34 && nwrote < 234)
@@ -313,7 +313,7 @@ namespace LORNEFEN
             }
             
             // Probes are read one at a time, 0 through 4. A good reply moves to the next probe and
-            // clears the retry counter. A reply after probe 4 finishes the read.
+            // clears the retry counter. A good reply for probe 4 finishes the read.
             if (ID_PROBE < 4)
             {
                 if (!receiveOk)
@@ -339,9 +339,14 @@ namespace LORNEFEN
                     SetInterfaceBusy(false);
                 }
             }
+            else if (receiveOk)
+            {
+                HandleSerialTimeout();
+            }
             else
             {
                 ID_PROBE = 0;
+                nTryToReadFLDMessage = 0;
                 StopFLDCommunication();
                 CBoxProbeSelect.Text = "";
                 toolStripSendDataProgressBar.Visible = false;
@@ -427,8 +432,9 @@ namespace LORNEFEN
 
             short delayProcess = 5;
 
-            // ID_PROBE 4 is the last of the five probes, so this reply closes the write sequence.
-            if (ID_PROBE == delayProcess - 1)
+            // ID_PROBE 4 is the last of the five probes, so its OK closes the write sequence; any
+            // other reply to it is resent as for the other probes.
+            if (ID_PROBE == delayProcess - 1 && receivedMessage.Contains("OK") && !receivedMessage.Contains("NOTOK"))
             {
                 StopFLDCommunication();
 
@@ -780,7 +786,7 @@ namespace LORNEFEN
                         {
                             // Raised when the file is shorter than the layout expects, meaning the
                             // writer and the reader disagree on size.
-                            MessageBox.Show(this, "The export process detected an error in writing data: {0}.\n" + exception.GetType().Name, "Export Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                            MessageBox.Show(this, string.Format("The export process detected an error in writing data: {0}.", exception.GetType().Name), "Export Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         }
                     }
                 }

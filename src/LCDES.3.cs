@@ -50,7 +50,8 @@ namespace LORNEFEN
                         fileSize = (int)br.BaseStream.Length;
                         data = new byte[fileSize];
                         size = br.Read(data, 0, fileSize);
-                        if (size <= 0)
+                        // The file must at least hold the 9-byte CRC trailer cut below.
+                        if (size < 9)
                             throw new IOException("Wrong configuration file size.");
 
                         br.Close();
@@ -288,6 +289,7 @@ namespace LORNEFEN
                     string title = "COM Port Error";
                     string message = (ex is UnauthorizedAccessException) ? "Port already in use!" : ex.Message;
                     MessageBox.Show($"Error: {message}", title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
                 if (accessDenied)
                 {
@@ -353,8 +355,12 @@ namespace LORNEFEN
         {
             if (!ComPort.IsOpen)
             {
-                this.toolStripSendFld.Enabled = false;
-                this.toolStripReadFld.Enabled = false;
+                // DataReceived runs on a worker thread, so the menu is changed on the UI thread.
+                this.BeginInvoke((MethodInvoker)delegate
+                {
+                    this.toolStripSendFld.Enabled = false;
+                    this.toolStripReadFld.Enabled = false;
+                });
                 
                 return;
             }
@@ -893,7 +899,7 @@ namespace LORNEFEN
                         int j = (data.IndexOf(tilt_read) + 1) + tilt_read.Length;
                         int k = data.Length - j;
                         tilt_read = tilt_read.Replace(".", ",");
-                        if (!float.TryParse(tilt_read, out tiltValue))
+                        if (!float.TryParse(tilt_read, NumberStyles.Float | NumberStyles.AllowThousands, CommaDecimal, out tiltValue))
                         {
                             tiltValue = 0;
                         }

@@ -36,7 +36,7 @@ namespace LORNEFEN
                     if (Elements[i] != null) { Elements[i].SSID = textBoxWifiSSID.Text; }
                 }
             }
-            else if (_currentVerNum < 7.0f && !string.IsNullOrEmpty(textBoxWifiSSID.Text))
+            else if (_currentVerNum < 7.0f && !_isSeries7Device && !string.IsNullOrEmpty(textBoxWifiSSID.Text))
             {
                 for (int i = 0; i < Elements.Count; i++)
                 {

@@ -233,10 +233,10 @@ namespace LORNEFEN
             try
             {
                 test = textBox_Offset.Text;
-                // Convert.ToSingle reads the text with the current culture. A dot is turned into a
-                // comma so that, with a comma as decimal separator, "1.5" and "1,5" both give 1.5.
+                // A dot is turned into a comma and the text read in the comma-decimal culture, so
+                // "1.5" and "1,5" both give 1.5 whatever the PC's culture.
                 if (test.Contains(".")) test = test.Replace(".", ",");
-                Elements[ID_PROBE].Offset = System.Convert.ToSingle(test);
+                Elements[ID_PROBE].Offset = System.Convert.ToSingle(test, CommaDecimal);
             }
             catch (FormatException)
             {
@@ -251,7 +251,7 @@ namespace LORNEFEN
                     {
                         // Cancel resets the offset to 0. Setting Text raises TextChanged again,
                         // and that pass parses the new value.
-                        Elements[ID_PROBE].Offset = System.Convert.ToSingle("0,0");
+                        Elements[ID_PROBE].Offset = System.Convert.ToSingle("0,0", CommaDecimal);
                         textBox_Offset.Text = System.Convert.ToString(Elements[ID_PROBE].Offset);
                     }
                     else if (result == DialogResult.Retry)
@@ -277,7 +277,7 @@ namespace LORNEFEN
                 if (Elements[ID_PROBE].Offset < 0)
                 {
                     DialogResult msg1 = MessageBox.Show(this, "The offset value entered must positive.", "Wrong value", MessageBoxButtons.OK);
-                    Elements[ID_PROBE].Offset = System.Convert.ToSingle("0,0");
+                    Elements[ID_PROBE].Offset = System.Convert.ToSingle("0,0", CommaDecimal);
                     textBox_Offset.Text = System.Convert.ToString(Elements[ID_PROBE].Offset);
                 }
             }
@@ -290,7 +290,7 @@ namespace LORNEFEN
             if (Elements[ID_PROBE].Offset < 0)
             {
                 DialogResult msg1 = MessageBox.Show(this, "The offset value entered must positive.", "Wrong value", MessageBoxButtons.OK);
-                Elements[ID_PROBE].Offset = System.Convert.ToSingle("0,0");
+                Elements[ID_PROBE].Offset = System.Convert.ToSingle("0,0", CommaDecimal);
                 textBox_Offset.Text = System.Convert.ToString(Elements[ID_PROBE].Offset);
             }
         }
@@ -324,7 +324,7 @@ namespace LORNEFEN
             try
             {
                 if (test.Contains(".")) test = test.Replace(".", ",");
-                float val = System.Convert.ToSingle(test);
+                float val = System.Convert.ToSingle(test, CommaDecimal);
                 // Clamp al range consentito (-30000 .. 30000)
                 if (val < -30000f) val = -30000f;
                 if (val > 30000f) val = 30000f;
@@ -349,7 +349,7 @@ namespace LORNEFEN
             try
             {
                 if (test.Contains(".")) test = test.Replace(".", ",");
-                Elements[ID_PROBE].AXPOffset = System.Convert.ToSingle(test);
+                Elements[ID_PROBE].AXPOffset = System.Convert.ToSingle(test, CommaDecimal);
             }
             catch (FormatException)
             {
@@ -359,7 +359,7 @@ namespace LORNEFEN
                     result = MessageBox.Show(this, "The entered char is not a number.", "Not a number", MessageBoxButtons.RetryCancel);
                     if (result == DialogResult.Cancel || result == DialogResult.No)
                     {
-                        Elements[ID_PROBE].AXPOffset = System.Convert.ToSingle("0,0");
+                        Elements[ID_PROBE].AXPOffset = System.Convert.ToSingle("0,0", CommaDecimal);
                         textBox_AXOffset.Text = System.Convert.ToString(Elements[ID_PROBE].AXPOffset);
                     }
                     else if (result == DialogResult.Retry)
@@ -393,7 +393,7 @@ namespace LORNEFEN
             {
                 test = textBox_AXOffset.Text;
                 if (test.Contains(".")) test = test.Replace(".", ",");
-                Elements[ID_PROBE].AXPOffset = System.Convert.ToSingle(test);
+                Elements[ID_PROBE].AXPOffset = System.Convert.ToSingle(test, CommaDecimal);
             }
             catch (FormatException)
             {
@@ -403,7 +403,7 @@ namespace LORNEFEN
                     result = MessageBox.Show(this, "The entered char is not a number.", "Not a number", MessageBoxButtons.RetryCancel);
                     if (result == DialogResult.Cancel || result == DialogResult.No)
                     {
-                        Elements[ID_PROBE].AXPOffset = System.Convert.ToSingle("0,0");
+                        Elements[ID_PROBE].AXPOffset = System.Convert.ToSingle("0,0", CommaDecimal);
                         textBox_AXOffset.Text = System.Convert.ToString(Elements[ID_PROBE].AXPOffset);
                     }
                     else if (result == DialogResult.Retry)
@@ -465,7 +465,7 @@ namespace LORNEFEN
                 if (Elements[ID_PROBE].HHAllarm > Elements[ID_PROBE].HAllarm)
                 {
                     DialogResult msg1 = MessageBox.Show(this, "The HHAlarm level entered must be lower than the HAlarm level.", "Wrong value", MessageBoxButtons.OK);
-                    Elements[ID_PROBE].HHAllarm = System.Convert.ToSingle(textBoxHHAlarmText);
+                    Elements[ID_PROBE].HHAllarm = System.Convert.ToSingle(textBoxHHAlarmText, CommaDecimal);
                     textBoxHHAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].HHAllarm);
                 }
             }
@@ -478,7 +478,7 @@ namespace LORNEFEN
             if (Elements[ID_PROBE].HHAllarm > Elements[ID_PROBE].HAllarm)
             {
                 DialogResult msg1 = MessageBox.Show(this, "The HHAlarm level entered must be lower than the HAlarm level.", "Wrong value", MessageBoxButtons.OK);
-                Elements[ID_PROBE].HHAllarm = System.Convert.ToSingle(textBoxHHAlarmText);
+                Elements[ID_PROBE].HHAllarm = System.Convert.ToSingle(textBoxHHAlarmText, CommaDecimal);
                 textBoxHHAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].HHAllarm);
             }
         }
@@ -520,7 +520,7 @@ namespace LORNEFEN
                 if (Elements[ID_PROBE].HAllarm < Elements[ID_PROBE].HHAllarm)
                 {
                     DialogResult msg1 = MessageBox.Show(this, "The HAlarm level entered must be higher than the HHAlarm level.", "Wrong value", MessageBoxButtons.OK);
-                    Elements[ID_PROBE].HAllarm = System.Convert.ToSingle(textBoxHAlarmText);
+                    Elements[ID_PROBE].HAllarm = System.Convert.ToSingle(textBoxHAlarmText, CommaDecimal);
                     textBoxHAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].HAllarm);
                 }
             }
@@ -533,7 +533,7 @@ namespace LORNEFEN
             if (Elements[ID_PROBE].HAllarm < Elements[ID_PROBE].HHAllarm)
             {
                 DialogResult msg1 = MessageBox.Show(this, "The HAlarm level entered must be higher than the HHAlarm level.", "Wrong value", MessageBoxButtons.OK);
-                Elements[ID_PROBE].HAllarm = System.Convert.ToSingle(textBoxHAlarmText);
+                Elements[ID_PROBE].HAllarm = System.Convert.ToSingle(textBoxHAlarmText, CommaDecimal);
                 textBoxHAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].HAllarm);
             }
         }
@@ -575,7 +575,7 @@ namespace LORNEFEN
                 if (Elements[ID_PROBE].LLAllarm > Elements[ID_PROBE].LAllarm)
                 {
                     DialogResult msg1 = MessageBox.Show(this, "The LAlarm level entered must be higher than the LLAlarm level.", "Wrong value", MessageBoxButtons.OK);
-                    Elements[ID_PROBE].LAllarm = System.Convert.ToSingle("90,0");
+                    Elements[ID_PROBE].LAllarm = System.Convert.ToSingle("90,0", CommaDecimal);
                     textBoxLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].LAllarm);
                 }
             }
@@ -589,7 +589,7 @@ namespace LORNEFEN
             if (Elements[ID_PROBE].LLAllarm > Elements[ID_PROBE].LAllarm)
             {
                 DialogResult msg1 = MessageBox.Show(this, "The LAlarm level entered must be higher than the LLAlarm level.", "Wrong value", MessageBoxButtons.OK);
-                Elements[ID_PROBE].LAllarm = System.Convert.ToSingle("90,0");
+                Elements[ID_PROBE].LAllarm = System.Convert.ToSingle("90,0", CommaDecimal);
                 textBoxLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].LAllarm);
             }
         }
@@ -631,7 +631,7 @@ namespace LORNEFEN
                 if (Elements[ID_PROBE].LAllarm < Elements[ID_PROBE].LLAllarm)
                 {
                     DialogResult msg1 = MessageBox.Show(this, "The LLAlarm level entered must be lower than the LAlarm level.", "Wrong value", MessageBoxButtons.OK);
-                    Elements[ID_PROBE].LLAllarm = System.Convert.ToSingle(textBoxLLAlarmText);
+                    Elements[ID_PROBE].LLAllarm = System.Convert.ToSingle(textBoxLLAlarmText, CommaDecimal);
                     textBoxLLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].LLAllarm);
                 }
             }
@@ -644,7 +644,7 @@ namespace LORNEFEN
             if (Elements[ID_PROBE].LAllarm < Elements[ID_PROBE].LLAllarm)
             {
                 DialogResult msg1 = MessageBox.Show(this, "The LLAlarm level entered must be lower than the LAlarm level.", "Wrong value", MessageBoxButtons.OK);
-                Elements[ID_PROBE].LLAllarm = System.Convert.ToSingle(textBoxLLAlarmText);
+                Elements[ID_PROBE].LLAllarm = System.Convert.ToSingle(textBoxLLAlarmText, CommaDecimal);
                 textBoxLLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].LLAllarm);
             }
         }
@@ -686,7 +686,7 @@ namespace LORNEFEN
                 if (Elements[ID_PROBE].WLAllarm < 1 || Elements[ID_PROBE].WLAllarm < Elements[ID_PROBE].POffset)
                 {
                     DialogResult msg1 = MessageBox.Show(this, "The Water level entered must positive and lower than water offset.", "Wrong value", MessageBoxButtons.OK);
-                    Elements[ID_PROBE].WLAllarm = System.Convert.ToSingle(textBoxWaterAlarmText);
+                    Elements[ID_PROBE].WLAllarm = System.Convert.ToSingle(textBoxWaterAlarmText, CommaDecimal);
                     textBoxWaterAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].WLAllarm);
                 }
             }
@@ -699,7 +699,7 @@ namespace LORNEFEN
             if (Elements[ID_PROBE].WLAllarm < 1 || Elements[ID_PROBE].WLAllarm < Elements[ID_PROBE].POffset)
             {
                 DialogResult msg1 = MessageBox.Show(this, "The Water level entered must positive and lower than water offset.", "Wrong value", MessageBoxButtons.OK);
-                Elements[ID_PROBE].WLAllarm = System.Convert.ToSingle(textBoxWaterAlarmText);
+                Elements[ID_PROBE].WLAllarm = System.Convert.ToSingle(textBoxWaterAlarmText, CommaDecimal);
                 textBoxWaterAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].WLAllarm);
             }
         }
@@ -711,10 +711,10 @@ namespace LORNEFEN
             try
             {
                 test = textBoxTempLAlarm.Text;
-                // A dot becomes a comma before the culture-dependent conversion, as in
+                // A dot becomes a comma before the comma-decimal conversion, as in
                 // TextChanged_Offset.
                 if (test.Contains(".")) test = test.Replace(".", ",");
-                Elements[ID_PROBE].TLAllarm = System.Convert.ToSingle(test);
+                Elements[ID_PROBE].TLAllarm = System.Convert.ToSingle(test, CommaDecimal);
             }
             catch (FormatException)
             {
@@ -728,7 +728,7 @@ namespace LORNEFEN
                     {
                         // Cancel restores the value from textBoxTempLowText rather than setting it
                         // to zero.
-                        Elements[ID_PROBE].TLAllarm = System.Convert.ToSingle(textBoxTempLowText);
+                        Elements[ID_PROBE].TLAllarm = System.Convert.ToSingle(textBoxTempLowText, CommaDecimal);
                         textBoxTempLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].TLAllarm);
                     }
                     else if (result == DialogResult.Retry)
@@ -754,7 +754,7 @@ namespace LORNEFEN
                 if (Elements[ID_PROBE].TLAllarm > Elements[ID_PROBE].THAllarm)
                 {
                     DialogResult msg1 = MessageBox.Show(this, "The temperature entered must be lower than high temperature.", "Wrong value", MessageBoxButtons.OK);
-                    Elements[ID_PROBE].TLAllarm = System.Convert.ToSingle(textBoxTempLowText);
+                    Elements[ID_PROBE].TLAllarm = System.Convert.ToSingle(textBoxTempLowText, CommaDecimal);
                     textBoxTempLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].TLAllarm);
                 }
             }
@@ -767,7 +767,7 @@ namespace LORNEFEN
             if (Elements[ID_PROBE].TLAllarm > Elements[ID_PROBE].THAllarm)
             {
                 DialogResult msg1 = MessageBox.Show(this, "The temperature entered must be lower than high temperature.", "Wrong value", MessageBoxButtons.OK);
-                Elements[ID_PROBE].TLAllarm = System.Convert.ToSingle(textBoxTempLowText);
+                Elements[ID_PROBE].TLAllarm = System.Convert.ToSingle(textBoxTempLowText, CommaDecimal);
                 textBoxTempLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].TLAllarm);
             }
         }

@@ -33,7 +33,7 @@ namespace LORNEFEN
                     text = text.Replace(".", ",");
                 }
 
-                Elements[ID_PROBE].THAllarm = Convert.ToSingle(text);
+                Elements[ID_PROBE].THAllarm = Convert.ToSingle(text, CommaDecimal);
             }
             catch (System.FormatException)
             {
@@ -49,8 +49,8 @@ namespace LORNEFEN
 
                         // Cancel restores the default high alarm of 90. The literal uses a comma
                         // to match the text after the normalization above, and Convert.ToSingle
-                        // parses it with the current culture, like user input.
-                        Elements[ID_PROBE].THAllarm = Convert.ToSingle("90,0");
+                        // parses it in the comma-decimal culture, like user input.
+                        Elements[ID_PROBE].THAllarm = Convert.ToSingle("90,0", CommaDecimal);
 
                         textBoxTempHAlarm.Text = Convert.ToString(Elements[ID_PROBE].THAllarm);
                     }
@@ -79,7 +79,7 @@ namespace LORNEFEN
                 {
                     DialogResult result = MessageBox.Show(this, "The temperature entered must be greater than lower temperature.", "Wrong value", MessageBoxButtons.OK);
 
-                    Elements[ID_PROBE].THAllarm = Convert.ToSingle("90,0");
+                    Elements[ID_PROBE].THAllarm = Convert.ToSingle("90,0", CommaDecimal);
 
                     textBoxTempHAlarm.Text = Convert.ToString(Elements[ID_PROBE].THAllarm);
                 }
@@ -92,7 +92,7 @@ namespace LORNEFEN
             {
                 DialogResult result = MessageBox.Show(this, "The temperature entered must be greater than lower temperature.", "Wrong value", MessageBoxButtons.OK);
 
-                Elements[ID_PROBE].THAllarm = Convert.ToSingle("90,0");
+                Elements[ID_PROBE].THAllarm = Convert.ToSingle("90,0", CommaDecimal);
 
                 textBoxTempHAlarm.Text = Convert.ToString(Elements[ID_PROBE].THAllarm);
             }
@@ -489,14 +489,16 @@ namespace LORNEFEN
                             {
                                 string[] strArray = str.Split(new char[] { ';' });
 
-                                if (strArray.Length >= 2)
+                                // Lines the validation skipped, such as a header row, are
+                                // skipped here too.
+                                if (strArray.Length >= 2 && int.TryParse(strArray[0], out int level) && int.TryParse(strArray[1], out int volume))
                                 {
                                     // Column 0 shows a one-based point number. The probe table is
                                     // indexed from zero, hence idxcount - 1.
                                     dataGridView1.Rows.Add(new[] { idxcount.ToString(), strArray[0], strArray[1] });
 
-                                    Elements[ID_PROBE].setLevel(idxcount - 1, Convert.ToInt32(strArray[0]));
-                                    Elements[ID_PROBE].setVolume(idxcount - 1, Convert.ToInt32(strArray[1]));
+                                    Elements[ID_PROBE].setLevel(idxcount - 1, level);
+                                    Elements[ID_PROBE].setVolume(idxcount - 1, volume);
 
                                     idxcount++;
 

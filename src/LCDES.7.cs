@@ -368,7 +368,8 @@ namespace LORNEFEN
 
             // Compacts the list. A zero-serial element followed by a used one is removed and a
             // blank element is appended. Later probes move up one slot and Elements.Count stays
-            // the same.
+            // the same. The scan then starts again, so the probe that moved up is counted and a
+            // gap before it is closed too.
             for (int i = 0; i < Elements.Count; i++)
             {
                 if (Elements[i].ProbeSN == 0)
@@ -379,6 +380,8 @@ namespace LORNEFEN
                         {
                             Elements.Remove(Elements[i]);
                             Elements.Add(new MIVORIAVariable());
+                            number_elements = 0;
+                            i = -1;
                         }
                     }
                 }

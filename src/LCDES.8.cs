@@ -229,8 +229,10 @@ namespace LORNEFEN
 					}
 				}
 
-				// Also apply via the "Apply" button if the SSID is valid
-				if (textBoxWifiSSID.Text.Length == 13)
+				// Also apply via the "Apply" button if the SSID is valid, by the rule of
+				// textBoxWifiSSID_TextChanged for this firmware
+				if ((_currentVerNum >= 7.0f || _isSeries7Device) ? textBoxWifiSSID.Text.Length == 13
+					: !string.IsNullOrEmpty(textBoxWifiSSID.Text) && textBoxWifiSSID.Text.Length <= 32)
 				{
 					buttonWiFiApply.Enabled = true;
 				}
@@ -345,6 +347,7 @@ namespace LORNEFEN
 					// This case should not happen if the Load logic is correct,
 					// but handle it just in case.
 					string message = "No .elf files were found in the execution directory.";
+					buttonFLDProgramming.Enabled = true;
 					MessageBox.Show(message, "Info", MessageBoxButtons.OK, MessageBoxIcon.Information);
 					return;
 				}

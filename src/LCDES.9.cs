@@ -292,15 +292,19 @@ namespace LORNEFEN
         {
             // 1. Dedicated buffer for this thread
             byte[] buffer = new byte[4096];
+            // The connection this thread was started for. A reconnect puts a new one in the
+            // fields, with a reader of its own, so this thread then ends.
+            TcpClient client = wifiClient;
+            NetworkStream stream = wifiStream;
 
             try
             {
                 // 2. Safe loop condition
-                while (this.isWifiMode && wifiClient != null && wifiClient.Connected)
+                while (this.isWifiMode && client != null && client == wifiClient && client.Connected)
                 {
-                    if (wifiStream != null && wifiStream.DataAvailable)
+                    if (stream != null && stream.DataAvailable)
                     {
-                        int bytesRead = wifiStream.Read(buffer, 0, buffer.Length);
+                        int bytesRead = stream.Read(buffer, 0, buffer.Length);
                         if (bytesRead > 0)
                         {
                             // Create a copy of just the received data

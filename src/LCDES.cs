@@ -85,6 +85,11 @@ namespace LORNEFEN
         private const string textBoxWaterAlarmText = "80,0";
         private const string textBoxTempLowText = "5,0";
         private const string textBoxTempHighText = "90,0";
+        /// <summary>
+        /// The culture decimals are read in, whatever the PC's own: these defaults and the texts,
+        /// once their dots are turned into commas, have a comma as the decimal separator.
+        /// </summary>
+        private static readonly System.Globalization.CultureInfo CommaDecimal = System.Globalization.CultureInfo.GetCultureInfo("it-IT");
         private float[] textBoxTemperatureAlarm = new float[] { 90.0F, 5.0F };
         /// <summary>
         /// Capacity matches the five probes added in the constructor.

@@ -73,7 +73,7 @@ namespace LORNEFEN.Tests
         /// Chooses probe 1 in the probe combo (clicked first, as its list is built on click) and
         /// shows the named page.
         /// </summary>
-        private static void ShowProbe(LCDES form, string page)
+        internal static void ShowProbe(LCDES form, string page)
         {
             ToolStripComboBox probes = C<ToolStripComboBox>(form, "CBoxProbeSelect");
             probes.PerformClick();
@@ -81,7 +81,7 @@ namespace LORNEFEN.Tests
             Show(form, page);
         }
 
-        private static void Show(LCDES form, string page)
+        internal static void Show(LCDES form, string page)
         {
             C<TabControl>(form, "tabControlSettings").SelectedTab = C<TabPage>(form, page);
             Application.DoEvents();
@@ -91,7 +91,7 @@ namespace LORNEFEN.Tests
         /// Types into a box as a user does: the box takes the focus (the one left raises Leave),
         /// then its text changes.
         /// </summary>
-        private static TextBox Type(LCDES form, string box, string text)
+        internal static TextBox Type(LCDES form, string box, string text)
         {
             TextBox control = C<TextBox>(form, box);
             control.Focus();
@@ -99,7 +99,7 @@ namespace LORNEFEN.Tests
             return control;
         }
 
-        private static void Enter(Control control)
+        internal static void Enter(Control control)
         {
             Ui.Call(control, "OnKeyDown", new KeyEventArgs(Keys.Return));
         }
@@ -257,7 +257,8 @@ namespace LORNEFEN.Tests
             string output = Temp(".csv");
             try
             {
-                File.WriteAllText(input, "0;0\r\n50;500\r\n120;1800\r\n");
+                // A header row is no point.
+                File.WriteAllText(input, "Level;Volume\r\n0;0\r\n50;500\r\n120;1800\r\n");
                 WithBoard(form =>
                 {
                     ShowProbe(form, "LOOKUPTABLE_P1");
@@ -703,6 +704,32 @@ namespace LORNEFEN.Tests
                 Assert.Empty(tabs.TabPages);
                 foreach (LCDES.MIVORIAVariable probe in Model(form))
                     Assert.Equal(new object[] { true, true, Network, "NewSecret9" }, new object[] { probe.WIFI_State, probe.WIFI_Update, probe.SSID, probe.SSID_PASSWORD });
+            });
+        }
+
+        [Fact]
+        public void Job14_OlderFirmwareTakesAnySsidUpTo32CharactersWithItsPassword()
+        {
+            Ui.Run(() =>
+            {
+                // No firmware read: the rules before 7.0. Choosing a probe loads the Wi-Fi page.
+                LCDES form = Ui.Start();
+                ToolStripComboBox probes = C<ToolStripComboBox>(form, "CBoxProbeSelect");
+                probes.PerformClick();
+                probes.SelectedIndex = 0;
+                ToolStripComboBox modes = C<ToolStripComboBox>(form, "toolStripComboBoxFLDModeSelection");
+                modes.Items.Add("MODBUS DISPLAY");
+                modes.SelectedItem = "MODBUS DISPLAY";
+                C<ToolStripMenuItem>(form, "wiFiToolStripMenuItem").PerformClick();
+                C<CheckBox>(form, "checkBoxWifiEnable").Checked = true;
+                Button apply = C<Button>(form, "buttonWiFiApply");
+
+                Type(form, "textBoxWifiSSID", "PlantNet");
+                Assert.True(apply.Enabled);
+                Type(form, "textBoxWifiPassWord", "short");
+                Assert.False(apply.Enabled);
+                Type(form, "textBoxWifiPassWord", "LongEnough1");
+                Assert.True(apply.Enabled);
             });
         }
 

@@ -151,7 +151,7 @@ namespace LORNEFEN.Tests
 
                 Assert.StartsWith(message, Assert.Single(Ui.Messages));
                 Assert.Equal(Result.FAIL, Ui.Get<LCDES.FLD_PROG_STATE>(form, "actual").Programming_ST);
-                Assert.Equal(keySet, Ui.Get<Button>(form, "buttonFLDProgramming").Enabled);
+                Assert.True(Ui.Get<Button>(form, "buttonFLDProgramming").Enabled);
             });
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -158,11 +159,14 @@ namespace LORNEFEN.Tests
             });
         }
 
-        [Fact]
-        public void Job7_BoardAnsweringNotOkGetsFrameFourTimesThenAbort()
+        // The first probe refused, or the last one after four taken.
+        [Theory]
+        [InlineData(0)]
+        [InlineData(4)]
+        public void Job7_BoardAnsweringNotOkGetsFrameFourTimesThenAbort(int taken)
         {
             NotOkBoard board = null;
-            RunConnected(() => board = new NotOkBoard(), form =>
+            RunConnected(() => board = new NotOkBoard(taken), form =>
             {
                 Ui.Messages.Clear();
 
@@ -172,9 +176,9 @@ namespace LORNEFEN.Tests
 
                 Assert.Equal(new[] { "The received message from FLD board in incorrect. The transmission is interrupted." }, Ui.Messages);
                 List<string> frames = board.Frames;
-                Assert.Equal(4, frames.Count);
-                Assert.Single(frames.Distinct());
-                Assert.StartsWith("$$>;", frames[0]);
+                Assert.Equal(taken + 4, frames.Count);
+                Assert.Single(frames.Skip(taken).Distinct());
+                Assert.StartsWith("$$>;", frames[taken]);
             });
         }
 
@@ -212,18 +216,80 @@ namespace LORNEFEN.Tests
             });
         }
 
+        [Fact]
+        public void Job11_ProbeListClosesEveryGapAndCountsTheProbesThatMoved()
+        {
+            Ui.Run(() =>
+            {
+                LCDES form = Ui.Start();
+                Probes(form)[1].ProbeSN = 777;
+                Probes(form)[3].ProbeSN = 888;
+                ToolStripComboBox probes = Ui.Get<ToolStripComboBox>(form, "CBoxProbeSelect");
+
+                probes.PerformClick();
+
+                Assert.Equal(new[] { 777, 888, 0, 0, 0 }, Probes(form).Select(p => p.ProbeSN));
+                Assert.Equal(new[] { "PROBE 1", "PROBE 2", "PROBE 3" }, probes.Items.Cast<string>());
+            });
+        }
+
+        // On a PC whose culture writes decimals with a dot, the board's and the user's decimals
+        // keep their value, and so do the defaults that a refused value goes back to.
+        [Fact]
+        public void Job6_DotDecimalPcReadsDecimalsAsTheConsoleWritesThem()
+        {
+            string probe = "0;2065654154;0;0;8,8,8,8;0;0;85;90;130;125;80;5.5;90;2000;0;1;9600;0;0;0;0;0;0;0;2;" + Ssid + ";<WIFI_PASSWORD>;1;22;777;0;0;1;"
+                + string.Concat(Enumerable.Repeat("0,0;", 200)) + "0;Probe_Default;1500;0;4800;0;0;0;0;0;";
+            string saved = Environment.GetEnvironmentVariable("STUB_WIFI_SSIDS");
+            Environment.SetEnvironmentVariable("STUB_WIFI_SSIDS", Ssid);
+            try
+            {
+                using (new Board(Board.Firmware72, "3.75", probe))
+                {
+                    Ui.Run(() =>
+                    {
+                        Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                        LCDES form = Ui.Connect(Ssid);
+                        LCDES.MIVORIAVariable first = Probes(form)[0];
+                        Assert.Equal(5.5f, first.TLAllarm);
+
+                        ConfigJobsTests.ShowProbe(form, "CFG_P1");
+                        ConfigJobsTests.Type(form, "textBox_Offset", "1,5");
+                        ConfigJobsTests.Show(form, "ALARM_P1");
+                        ConfigJobsTests.Type(form, "textBoxTempHAlarm", "45,5");
+                        ConfigJobsTests.Enter(ConfigJobsTests.Type(form, "textBoxLAlarm", "80"));
+                        Assert.Equal(new[] { 1.5f, 45.5f, 90f }, new[] { first.Offset, first.THAllarm, first.LAllarm });
+
+                        Ui.Get<CheckBox>(form, "checkBoxVolumeSetSlope").Checked = true;
+                        SetupTilt tilt = Application.OpenForms.OfType<SetupTilt>().Single();
+                        Ui.Get<Button>(tilt, "buttonRead").PerformClick();
+                        Ui.WaitFor(() => Ui.Get<Label>(tilt, "labelAngle").Text != "---");
+                        Ui.Get<Button>(tilt, "buttonApply").PerformClick();
+                        Assert.Equal(3.75f, first.TILTOffset);
+                    });
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("STUB_WIFI_SSIDS", saved);
+            }
+        }
+
         /// <summary>
         /// A board on 127.0.0.1:23 that connects and is read like the stand-in, with no probes
-        /// stored, and answers NOTOK to write frames. It keeps the frames it got.
+        /// stored, and answers OK to the first write frames it takes and NOTOK to the others. It
+        /// keeps the frames it got.
         /// </summary>
         private sealed class NotOkBoard : IDisposable
         {
             private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 23);
             private readonly List<string> frames = new List<string>();
+            private readonly int taken;
             private TcpClient client;
 
-            public NotOkBoard()
+            public NotOkBoard(int taken)
             {
+                this.taken = taken;
                 listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
                 listener.Start();
                 new Thread(Serve) { IsBackground = true }.Start();
@@ -283,9 +349,9 @@ namespace LORNEFEN.Tests
                 lock (frames)
                 {
                     frames.Add(command.Value);
-                    // Silent after six frames, so a console that resends without end cannot keep
-                    // the test's message loop busy for ever.
-                    return frames.Count <= 6 ? "NOTOK\r\n" : "";
+                    // Silent after six refused frames, so a console that resends without end
+                    // cannot keep the test's message loop busy for ever.
+                    return frames.Count <= taken ? "OK\r\n" : frames.Count <= taken + 6 ? "NOTOK\r\n" : "";
                 }
             }
 

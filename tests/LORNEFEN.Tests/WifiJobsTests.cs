@@ -249,11 +249,15 @@ namespace LORNEFEN.Tests
             }
         }
 
-        [Fact]
-        public void ReplyThatDoesNotParseIsAskedAgainAndTheReadStopsAfterFiveTries()
+        // The first probe, or the last one, whose reply closes the read.
+        [Theory]
+        [InlineData(1)]
+        [InlineData(5)]
+        public void ReplyThatDoesNotParseIsAskedAgainAndTheReadStopsAfterFiveTries(int probe)
         {
-            // Probe 1's stored offset is not a number, so every reply to getPR1D fails to parse.
-            using (Board board = new Board(Board.Firmware72, "2.5", "0;2065654154;abc;"))
+            // The probe's stored offset is not a number, so every reply to its request fails to
+            // parse.
+            using (Board board = new Board(Board.Firmware72, "2.5", (probe - 1) + ";2065654154;abc;"))
             {
                 Ui.Run(() =>
                 {
@@ -261,8 +265,8 @@ namespace LORNEFEN.Tests
                     Ui.Choose(form, Network);
                     Ui.WaitFor(() => Ui.Messages.Contains("Timeout receiving data from FLD. The process has been aborted."));
 
-                    Assert.Equal(5, board.Received.Count(r => r.StartsWith("getPR1D")));
-                    Assert.DoesNotContain(board.Received, r => r.StartsWith("getPR2D"));
+                    Assert.Equal(5, board.Received.Count(r => r.StartsWith("getPR" + probe + "D")));
+                    Assert.DoesNotContain(board.Received, r => r.StartsWith("getPR" + (probe + 1) + "D"));
                     Assert.NotEqual("Read Completed.", Status(form));
                 });
             }
