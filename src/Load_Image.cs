@@ -199,9 +199,10 @@ namespace LORNEFEN
                                 // Dividi i dati della riga per virgola
                                 string[] rowParts = currentLine.Split(',');
                                 string dataPart = string.Join(",", rowParts.Select((string part) => {
-                                    // Only parts that begin exactly with 0x lose the prefix, in
-                                    // either case. Parts are not trimmed, so one with a leading
-                                    // space keeps it.
+                                    // Parts are trimmed first, so values separated by ", " come
+                                    // out clean. Only parts that then begin with 0x lose the
+                                    // prefix, in either case.
+                                    part = part.Trim();
                                     if (part.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
                                     {
                                         return part.Substring(2);
@@ -886,7 +887,7 @@ namespace LORNEFEN
                     {
                         lblRigaInviata.Text = "Invio fallito o interrotto.";
                     }
-                    errorReportLabel.Text = _errorMessages;
+                    errorReportLabel.Text = _errorMessages == "" ? "Nessun errore." : _errorMessages;
                 }));
 
                 // The port is closed after every send, whether it succeeded or failed. The send

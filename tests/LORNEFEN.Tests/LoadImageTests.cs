@@ -26,7 +26,7 @@ namespace LORNEFEN.Tests
             string name = "lcd_dump_" + Guid.NewGuid().ToString("N");
             string input = Path.Combine(Path.GetTempPath(), name + ".txt");
             string output = Path.Combine(Path.GetTempPath(), name + "_MODIFICATO_2.txt");
-            File.WriteAllLines(input, new[] { "0x1F,0x2a,0xFF,", "0x00,0X01,7" });
+            File.WriteAllLines(input, new[] { "0x1F,0x2a,0xFF,", "0x00, 0X01, 7" });
             try
             {
                 Ui.Run(() =>
