@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.IO.Ports;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -75,6 +76,20 @@ namespace LORNEFEN.Tests
                     Assert.False(load.Enabled);
                     Assert.Equal(Color.Red, code.ForeColor);
                 }
+            });
+        }
+
+        [Fact]
+        public void Job24_PortListFillsWhenOpened()
+        {
+            Ui.Run(() =>
+            {
+                ComboBox ports = Ui.Get<ComboBox>(OpenTool(), "cboPorts");
+                Assert.Empty(ports.Items);
+
+                Ui.Call(ports, "OnDropDown", EventArgs.Empty);
+
+                Assert.Equal(SerialPort.GetPortNames(), ports.Items.Cast<string>());
             });
         }
 
