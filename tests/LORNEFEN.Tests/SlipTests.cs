@@ -27,10 +27,10 @@ namespace LORNEFEN.Tests
         }
 
         /// <summary>
-        /// Starts the board, connects to it over Wi-Fi as a user does, waits for the automatic
-        /// read to finish and runs the body.
+        /// Starts the board, connects to it over Wi-Fi as a user does in the culture given, waits
+        /// for the automatic read to finish and runs the body.
         /// </summary>
-        private static void RunConnected(Func<IDisposable> startBoard, Action<LCDES> body)
+        private static void RunConnected(Func<IDisposable> startBoard, Action<LCDES> body, string culture = "it-IT")
         {
             string saved = Environment.GetEnvironmentVariable("STUB_WIFI_SSIDS");
             Environment.SetEnvironmentVariable("STUB_WIFI_SSIDS", Ssid);
@@ -40,6 +40,7 @@ namespace LORNEFEN.Tests
                 {
                     Ui.Run(() =>
                     {
+                        Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
                         body(Ui.Connect(Ssid));
                     });
                 }
@@ -240,39 +241,25 @@ namespace LORNEFEN.Tests
         {
             string probe = "0;2065654154;0;0;8,8,8,8;0;0;85;90;130;125;80;5.5;90;2000;0;1;9600;0;0;0;0;0;0;0;2;" + Ssid + ";<WIFI_PASSWORD>;1;22;777;0;0;1;"
                 + string.Concat(Enumerable.Repeat("0,0;", 200)) + "0;Probe_Default;1500;0;4800;0;0;0;0;0;";
-            string saved = Environment.GetEnvironmentVariable("STUB_WIFI_SSIDS");
-            Environment.SetEnvironmentVariable("STUB_WIFI_SSIDS", Ssid);
-            try
+            RunConnected(() => new Board(Board.Firmware72, "3.75", probe), form =>
             {
-                using (new Board(Board.Firmware72, "3.75", probe))
-                {
-                    Ui.Run(() =>
-                    {
-                        Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-                        LCDES form = Ui.Connect(Ssid);
-                        LCDES.MIVORIAVariable first = Probes(form)[0];
-                        Assert.Equal(5.5f, first.TLAllarm);
+                LCDES.MIVORIAVariable first = Probes(form)[0];
+                Assert.Equal(5.5f, first.TLAllarm);
 
-                        ConfigJobsTests.ShowProbe(form, "CFG_P1");
-                        ConfigJobsTests.Type(form, "textBox_Offset", "1,5");
-                        ConfigJobsTests.Show(form, "ALARM_P1");
-                        ConfigJobsTests.Type(form, "textBoxTempHAlarm", "45,5");
-                        ConfigJobsTests.Enter(ConfigJobsTests.Type(form, "textBoxLAlarm", "80"));
-                        Assert.Equal(new[] { 1.5f, 45.5f, 90f }, new[] { first.Offset, first.THAllarm, first.LAllarm });
+                ConfigJobsTests.ShowProbe(form, "CFG_P1");
+                ConfigJobsTests.Type(form, "textBox_Offset", "1,5");
+                ConfigJobsTests.Show(form, "ALARM_P1");
+                ConfigJobsTests.Type(form, "textBoxTempHAlarm", "45,5");
+                ConfigJobsTests.Enter(ConfigJobsTests.Type(form, "textBoxLAlarm", "80"));
+                Assert.Equal(new[] { 1.5f, 45.5f, 90f }, new[] { first.Offset, first.THAllarm, first.LAllarm });
 
-                        Ui.Get<CheckBox>(form, "checkBoxVolumeSetSlope").Checked = true;
-                        SetupTilt tilt = Application.OpenForms.OfType<SetupTilt>().Single();
-                        Ui.Get<Button>(tilt, "buttonRead").PerformClick();
-                        Ui.WaitFor(() => Ui.Get<Label>(tilt, "labelAngle").Text != "---");
-                        Ui.Get<Button>(tilt, "buttonApply").PerformClick();
-                        Assert.Equal(3.75f, first.TILTOffset);
-                    });
-                }
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("STUB_WIFI_SSIDS", saved);
-            }
+                Ui.Get<CheckBox>(form, "checkBoxVolumeSetSlope").Checked = true;
+                SetupTilt tilt = Application.OpenForms.OfType<SetupTilt>().Single();
+                Ui.Get<Button>(tilt, "buttonRead").PerformClick();
+                Ui.WaitFor(() => Ui.Get<Label>(tilt, "labelAngle").Text != "---");
+                Ui.Get<Button>(tilt, "buttonApply").PerformClick();
+                Assert.Equal(3.75f, first.TILTOffset);
+            }, "en-US");
         }
 
         /// <summary>
