@@ -1,5 +1,5 @@
 // Stands in for the FLD board's Wi-Fi side: a TCP server on 127.0.0.1 that answers the console's
-// commands the way the console's own code expects them (see SetArray in src/LCDES.3.cs).
+// commands the way the console's own code expects them (see SetArray in src/LCDES.ImportAndSerial.cs).
 //
 // Usage: mono FldBoard.exe <firmwareCrc> <tiltAngle> <memoryFile> [port]
 //   firmwareCrc  decimal CRC sent back in "FW_V,<crc>,"
@@ -225,7 +225,7 @@ namespace FldBoard
 
         // The reply to getPR<n>D (n 1-based). The console sends "level,volume" and "a,b,c,d" and a
         // 0-based probe number, but reads ",level,volume," and ",a,b,c,d," and a 1-based number
-        // (LCDES.10.cs ToString vs LCDES.2.cs ReadStringDataFromFLD), so the stored payload is
+        // (LCDES.ProbeData.cs ToString vs LCDES.ReadAndExport.cs ReadStringDataFromFLD), so the stored payload is
         // turned into the read layout here.
         private static string Dump(int probe)
         {
@@ -301,7 +301,7 @@ namespace FldBoard
             return sb.ToString();
         }
 
-        // Same algorithm as MIVORIAVariable.CalculateCrc32 (LCDES.10.cs): MSB-first table for
+        // Same algorithm as MIVORIAVariable.CalculateCrc32 (LCDES.ProbeData.cs): MSB-first table for
         // polynomial 0x04C11DB7, start value 0xFFFFFFFF, ASCII bytes, no final XOR, top bit cleared.
         private static uint[] BuildCrcTable()
         {

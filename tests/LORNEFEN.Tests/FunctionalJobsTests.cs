@@ -11,7 +11,7 @@ namespace LORNEFEN.Tests
     /// Jobs 19-21: functional tests, FLD programming and the programming/test log. They sit behind
     /// the .elf key, so each test starts behind it: testModeKeyPath is set to a path in the temp folder
     /// (never a *.elf beside the executable) and "FUNCTIONAL TEST" is added to the mode combo as the COM
-    /// path does (LCDES.3.cs:555 never offers it over Wi-Fi).
+    /// path does (LCDES.ImportAndSerial.cs never offers it over Wi-Fi).
     /// </summary>
     public class FunctionalJobsTests
     {
