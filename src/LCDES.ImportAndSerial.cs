@@ -43,9 +43,9 @@ namespace LORNEFEN
                 {
                     int fileSize=0;
                     byte[] data;
-                    string tempFile = openFileDialog.FileName;
+                    string configFilePath = openFileDialog.FileName;
 
-                    using (BinaryReader br = new BinaryReader(System.IO.File.Open(tempFile, FileMode.Open)))
+                    using (BinaryReader br = new BinaryReader(System.IO.File.Open(configFilePath, FileMode.Open)))
                     {
                         fileSize = (int)br.BaseStream.Length;
                         data = new byte[fileSize];
@@ -59,7 +59,7 @@ namespace LORNEFEN
                         // The reader must be closed first. The two-argument File.Open opens with
                         // FileShare.None, so opening the same path for writing while the reader
                         // holds it would throw IOException.
-                        using (BinaryWriter bw = new BinaryWriter(System.IO.File.Open(tempFile, FileMode.Create)))
+                        using (BinaryWriter bw = new BinaryWriter(System.IO.File.Open(configFilePath, FileMode.Create)))
                         {
                             bw.BaseStream.Position = 0;
                             bw.Write(data, 0, fileSize-9); // -9 per eliminare il CRC32 Precedente e l'ultima virgola
@@ -69,7 +69,7 @@ namespace LORNEFEN
                     }
                     // Reading to the end passes the whole truncated payload through crc32 before
                     // ReadCrc is taken.
-                    using (FileStream stream = new FileStream(tempFile, FileMode.Open))
+                    using (FileStream stream = new FileStream(configFilePath, FileMode.Open))
                     using (CrcStream crc32 = new CrcStream(stream))
                     using (StreamReader reader = new StreamReader(crc32))
                     {
@@ -86,7 +86,7 @@ namespace LORNEFEN
                         reader.Close();
                         
                         //--- Aggiungere il CRC32 di controllo del file binario così da riavere lo stesso file letto ------
-                        using (BinaryWriter bw = new BinaryWriter(System.IO.File.Open(tempFile, FileMode.Append)))
+                        using (BinaryWriter bw = new BinaryWriter(System.IO.File.Open(configFilePath, FileMode.Append)))
                         {
                             // The 9 bytes cut above (length prefix and stored CRC) are written
                             // back as they were: a 1000-byte file goes to 991 and back to 1000.
@@ -498,9 +498,9 @@ namespace LORNEFEN
                 if (crc.Length > 0)
 
                 {
-                    if (long.TryParse(crc, out long parsedUlong))
+                    if (long.TryParse(crc, out long parsedLong))
                     {
-                        crc_value = (uint)parsedUlong;
+                        crc_value = (uint)parsedLong;
                     }
                     else
                     {
@@ -624,7 +624,7 @@ namespace LORNEFEN
                     // ------------------------
 
                     //-------------GROUP WHITH VERSION----------------
-                    bool isV1orOlder = (crcVersionName == "V1.0" || crcVersionName == "V2.0" || crcVersionName == "V3.0");
+                    bool isV3OrOlder = (crcVersionName == "V1.0" || crcVersionName == "V2.0" || crcVersionName == "V3.0");
 
                     bool isNotEntry = (crcVersionName == "Unknown");
 
@@ -641,7 +641,7 @@ namespace LORNEFEN
                             toolStripMenuUpdater.Enabled = true;
                         }
                     }
-                    else if (isV1orOlder)
+                    else if (isV3OrOlder)
                     {
 
                         toolStripMenuUpdater.Enabled = false;
@@ -940,9 +940,9 @@ namespace LORNEFEN
                     data = data.Substring(j, k);
                     axi_state = GetBetween(data, ',', ',');
                     // An axis state that does not parse leaves IMU_ST unchanged.
-                    if (float.TryParse(axi_state, out float axi_))
+                    if (float.TryParse(axi_state, out float axisValue))
                     {
-                        if (axi_ != 1)
+                        if (axisValue != 1)
                         {
                             actual.IMU_ST = FLD_PROG_STATE.TEST_RESULT.FAIL;
                         }

@@ -277,7 +277,7 @@ namespace LORNEFEN
         /// Writes the grid rows as semicolon-separated level;volume lines, the format the import
         /// reads back.
         /// </summary>
-        private void Click_exportToExcelToolStripMenuItem(System.Object sender, System.EventArgs e)
+        private void Click_ExportToCSV(System.Object sender, System.EventArgs e)
         {
             string fileName = "";
 
@@ -721,11 +721,11 @@ namespace LORNEFEN
             // The high nibble of DisplayViewConfig holds the region as 1 to 4, shown at combo
             // index 0 to 3. Any other value selects the first entry. For example, 0x23 gives
             // region 2, index 1.
-            int temp = (Elements[0].DisplayViewConfig >> 4) & 0x0F;
-            if (temp >= 1 && temp <= 4)
+            int region = (Elements[0].DisplayViewConfig >> 4) & 0x0F;
+            if (region >= 1 && region <= 4)
             {
-                comboBoxRegion.SelectedIndex = temp - 1;
-                comboBoxRegionModbus.SelectedIndex = temp - 1;
+                comboBoxRegion.SelectedIndex = region - 1;
+                comboBoxRegionModbus.SelectedIndex = region - 1;
             }
             else
             {
@@ -735,9 +735,9 @@ namespace LORNEFEN
 
             // The low nibble holds volume compensation: 1 none, 2 temperature, 3 slope, 4 both.
             // Other values clear both boxes. For example, 0x23 gives slope only.
-            int tempvol = (Elements[0].DisplayViewConfig) & 0x0F;
+            int volumeCompensation = (Elements[0].DisplayViewConfig) & 0x0F;
 
-            switch (tempvol)
+            switch (volumeCompensation)
             {
                 case 1: //NONE
                     checkBoxVolumeSetTemperature.Checked = false;

@@ -16,17 +16,17 @@ namespace LORNEFEN
     {
         private void ReadStringDataFromFLD()
         {
-            bool receiveOk = false;
+            bool readFailed = false;
 			
 			// The number of fields depends on the firmware. V1.0 to V3.0 stop after the table
 			// (0..233). 7.2 and later add 234..243. Other "V" names add only 234..237. Unknown
 			// names fall back to 234.
 			int expectedFieldsCount = 0;
 			// Legge la firmware direttamente dal modello dati
-			uint firmwareAppVer = (uint)actual.GetFirmare;  
+			uint firmwareCrc = (uint)actual.GetFirmare;  
 			
 			// Calcola il conteggio campi in base alla versione
-			string verName = LORNEFEN.FirmwareResolver.GetVersionName(firmwareAppVer);
+			string verName = LORNEFEN.FirmwareResolver.GetVersionName(firmwareCrc);
 			if (verName == "V1.0" || verName == "V2.0" || verName == "V3.0") { 
 				expectedFieldsCount = 234;
 			} 
@@ -40,7 +40,7 @@ namespace LORNEFEN
 				expectedFieldsCount = 234; 
 			}
 
-            // A message without "$$>" is not parsed, but receiveOk stays false, so the code below
+            // A message without "$$>" is not parsed, but readFailed stays false, so the code below
             // still advances to the next probe.
             if (messRead_FLD.IndexOf("$$>") > -1)
             {
@@ -279,19 +279,18 @@ namespace LORNEFEN
                     }
                     catch (FormatException)
                     {
-                        // receiveOk set means a parse failed. Despite the name, it sends the flow
-                        // below into HandleSerialTimeout to retry the same probe rather than
-                        // moving on.
-                        receiveOk = true;
+                        // readFailed sends the flow below into HandleSerialTimeout to retry the
+                        // same probe rather than moving on.
+                        readFailed = true;
                     }
                     catch (OverflowException)
                     {
-                        receiveOk = true;
+                        readFailed = true;
                     }
                     catch (IOException ex)
                     {
                         MessageBox.Show(this, "The reading process generated an exception." + ex.Message, "Info", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                        receiveOk = true;
+                        readFailed = true;
                     }
 
                     // Skips the field just parsed plus its leading ';'. Compound fields (case 4
@@ -316,7 +315,7 @@ namespace LORNEFEN
             // clears the retry counter. A good reply for probe 4 finishes the read.
             if (ID_PROBE < 4)
             {
-                if (!receiveOk)
+                if (!readFailed)
                 {
                     ID_PROBE++;
                     nTryToReadFLDMessage = 0;
@@ -339,7 +338,7 @@ namespace LORNEFEN
                     SetInterfaceBusy(false);
                 }
             }
-            else if (receiveOk)
+            else if (readFailed)
             {
                 HandleSerialTimeout();
             }
@@ -419,7 +418,7 @@ namespace LORNEFEN
         }
 
         /// <summary>
-        /// Handles one reply to a probe write. Five probes (delayProcess) are sent in turn, each
+        /// Handles one reply to a probe write. Five probes (probeCount) are sent in turn, each
         /// resent up to three times before the transfer is aborted.
         /// </summary>
         private void ProcessFldWriteResponse(string receivedMessage)
@@ -430,11 +429,11 @@ namespace LORNEFEN
             aTimer.Stop();
             aTimer.Start();
 
-            short delayProcess = 5;
+            short probeCount = 5;
 
             // ID_PROBE 4 is the last of the five probes, so its OK closes the write sequence; any
             // other reply to it is resent as for the other probes.
-            if (ID_PROBE == delayProcess - 1 && receivedMessage.Contains("OK") && !receivedMessage.Contains("NOTOK"))
+            if (ID_PROBE == probeCount - 1 && receivedMessage.Contains("OK") && !receivedMessage.Contains("NOTOK"))
             {
                 StopFLDCommunication();
 
@@ -468,7 +467,7 @@ namespace LORNEFEN
             else
             {
                 // Progress runs in fifths, e.g. ID_PROBE 2 gives (2 + 1) * 100 / 5 = 60.
-                int progressValue = (ID_PROBE + 1) * 100 / delayProcess;
+                int progressValue = (ID_PROBE + 1) * 100 / probeCount;
                 toolStripSendDataProgressBar.ForeColor = Color.Blue;
                 toolStripSendDataProgressBar.Maximum = 100;
                 toolStripSendDataProgressBar.Value = progressValue;
@@ -484,16 +483,16 @@ namespace LORNEFEN
                     if (isUpdatingFirmware) return; 
 
                     tryTrasmission = 0;
-                    if (ID_PROBE < delayProcess - 1)
+                    if (ID_PROBE < probeCount - 1)
                     {
                         ID_PROBE++;
-                        toolStripStatusLabelInfo.Text = "Loading Probe Configuration : " + (ID_PROBE + 1).ToString() + " of " + delayProcess.ToString();
+                        toolStripStatusLabelInfo.Text = "Loading Probe Configuration : " + (ID_PROBE + 1).ToString() + " of " + probeCount.ToString();
                         // Pauses before the next probe: 500 ms over WiFi, otherwise maxRowCount
                         // milliseconds. The calling thread is blocked meanwhile.
                         Thread.Sleep(isWifiMode ? 500 : maxRowCount);
                         LoadDataToFLD(ID_PROBE, false);
 
-                        if (ID_PROBE == delayProcess - 1)
+                        if (ID_PROBE == probeCount - 1)
                         {
                             // The continuation runs on a pool thread, so the UI update is
                             // marshalled back with Invoke, one second after the last probe is

@@ -115,10 +115,10 @@ namespace LORNEFEN
             {
                 case 0:
 
-                short count_attempts = 0;
+                short missingTableCount = 0;
 
                 // The list starts with one space, so Length > 1 means at least one probe was
-                // added. Probes at index 1 and 3 give " 2, 4, "; count_attempts is then 2, which
+                // added. Probes at index 1 and 3 give " 2, 4, "; missingTableCount is then 2, which
                 // picks the plural message.
                 string probeErrorsDisplay = " ";
 
@@ -132,14 +132,14 @@ namespace LORNEFEN
                             {
                                 probeErrorsDisplay = probeErrorsDisplay + (i + 1).ToString();
                                 probeErrorsDisplay = probeErrorsDisplay + ", ";
-                                count_attempts++;
+                                missingTableCount++;
                             }
                         }
                     }
 
                     if (probeErrorsDisplay.Length > 1)
                     {
-                        if (count_attempts == 1)
+                        if (missingTableCount == 1)
                         {
                             res=MessageBox.Show(this, "The probe lookup table" + probeErrorsDisplay + "is not loaded:\nDo you want to load the characterization table and stop the upload process?", "Attention Possible Loss of Data", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                         }
@@ -366,17 +366,17 @@ namespace LORNEFEN
         //
        //TIMER.
        //
-        private static void OnTimedEvent(LCDES myObj)
+        private static void OnTimedEvent(LCDES form)
         {
 
             // The flag is raised before MessageBox.Show, so a tick that arrives while the box is
             // open returns here instead of opening a second box. This method never clears it, so
             // later timeouts stay silent until it is reset.
-            if (myObj._alreadyShownError)
+            if (form._alreadyShownError)
                 return;
 
              // Imposta il flag prima di bloccare l'utente
-            myObj._alreadyShownError = true;
+            form._alreadyShownError = true;
 
             // The timer is stopped before the box is shown, so it does not keep firing while the
             // message is up.
@@ -386,7 +386,7 @@ namespace LORNEFEN
                             "Serial Communication Warning", 
                             MessageBoxButtons.OK, 
                             MessageBoxIcon.Warning);
-            myObj._alreadyShownError = true;
+            form._alreadyShownError = true;
 
         }
 
@@ -882,10 +882,10 @@ namespace LORNEFEN
                     DialogResult answer = MessageBox.Show(this, "The entered char is not a number.", "Not a number", MessageBoxButtons.RetryCancel);
                     if (answer == DialogResult.Cancel || answer == DialogResult.No)
                     {
-                        short tempDelayTxtB = 0;
-                        bool retVal = short.TryParse(textBoxLCDDelay, out tempDelayTxtB);
-                        if (retVal == false) { tempDelayTxtB = 1000; }
-                        Elements[0].DelayPage0_Summary = tempDelayTxtB;
+                        short defaultDelay = 0;
+                        bool retVal = short.TryParse(textBoxLCDDelay, out defaultDelay);
+                        if (retVal == false) { defaultDelay = 1000; }
+                        Elements[0].DelayPage0_Summary = defaultDelay;
                         textBox_LevelDelay.Text = Convert.ToString(Elements[0].DelayPage0_Summary);
                         // AGGIORNAMENTO ARRAY
                         for (int i = 1; i < Elements.Count; i++) { Elements[i].DelayPage0_Summary = Elements[0].DelayPage0_Summary; }
@@ -934,10 +934,10 @@ namespace LORNEFEN
                     DialogResult answer = MessageBox.Show(this, "The entered char is not a number.", "Not a number", MessageBoxButtons.RetryCancel);
                     if (answer == DialogResult.Cancel || answer == DialogResult.No)
                     {
-                        short tempDelayTxtB = 0;
-                        bool retVal = short.TryParse(textBoxLCDDelay, out tempDelayTxtB);
-                        if (retVal == false) { tempDelayTxtB = 1000; }
-                        Elements[0].DelayPage1_Complete=tempDelayTxtB;
+                        short defaultDelay = 0;
+                        bool retVal = short.TryParse(textBoxLCDDelay, out defaultDelay);
+                        if (retVal == false) { defaultDelay = 1000; }
+                        Elements[0].DelayPage1_Complete=defaultDelay;
                         textBox_VolumeDelay.Text = Convert.ToString(Elements[0].DelayPage1_Complete);
                         // AGGIORNAMENTO ARRAY
                         for (int i = 1; i < Elements.Count; i++) { Elements[i].DelayPage1_Complete = Elements[0].DelayPage1_Complete; }
@@ -986,10 +986,10 @@ namespace LORNEFEN
                     DialogResult answer = MessageBox.Show(this, "The entered char is not a number.", "Not a number", MessageBoxButtons.RetryCancel);
                     if (answer == DialogResult.Cancel || answer == DialogResult.No)
                     {
-                        short tempDelayTxtB = 0;
-                        bool retVal = short.TryParse(textBoxLCDDelay, out tempDelayTxtB);
-                        if (retVal == false) { tempDelayTxtB = 1000; }
-                        Elements[0].DelayPage2_All_Tank = tempDelayTxtB;
+                        short defaultDelay = 0;
+                        bool retVal = short.TryParse(textBoxLCDDelay, out defaultDelay);
+                        if (retVal == false) { defaultDelay = 1000; }
+                        Elements[0].DelayPage2_All_Tank = defaultDelay;
                         textBox_TemperatureDelay.Text = Convert.ToString(Elements[0].DelayPage2_All_Tank);
                         // AGGIORNAMENTO ARRAY
                         for (int i = 1; i < Elements.Count; i++) { Elements[i].DelayPage2_All_Tank = Elements[0].DelayPage2_All_Tank; }
@@ -1038,10 +1038,10 @@ namespace LORNEFEN
                     DialogResult answer = MessageBox.Show(this, "The entered char is not a number.", "Not a number", MessageBoxButtons.RetryCancel);
                     if (answer == DialogResult.Cancel || answer == DialogResult.No)
                     {
-                        short tempDelayTxtB = 0;
-                        bool retVal = short.TryParse(textBoxLCDDelay, out tempDelayTxtB);
-                        if (retVal == false) { tempDelayTxtB = 1000; }
-                        Elements[0].DelayPage3_Alarm = tempDelayTxtB;
+                        short defaultDelay = 0;
+                        bool retVal = short.TryParse(textBoxLCDDelay, out defaultDelay);
+                        if (retVal == false) { defaultDelay = 1000; }
+                        Elements[0].DelayPage3_Alarm = defaultDelay;
                         textBox_AllarmDelay.Text = Convert.ToString(Elements[0].DelayPage3_Alarm);
                         // AGGIORNAMENTO ARRAY
                         for (int i = 1; i < Elements.Count; i++) { Elements[i].DelayPage3_Alarm = Elements[0].DelayPage3_Alarm; }

@@ -337,7 +337,7 @@ namespace LORNEFEN
 		/// Runs on the calling thread: WaitForExit blocks the form until the programmer process
 		/// exits.
 		/// </summary>
-		private void StartProgrammingAsync()
+		private void StartProgramming()
 		{
 			try
 			{
@@ -434,7 +434,7 @@ namespace LORNEFEN
 			// FAIL is set before starting so that only exit code 0 can turn it into PASS. The
 			// button stays disabled after a successful run and is re-enabled on the failure paths.
 			actual.Programming_ST = FLD_PROG_STATE.TEST_RESULT.FAIL;
-			StartProgrammingAsync();
+			StartProgramming();
 		}
 
 		#endregion
@@ -762,8 +762,8 @@ namespace LORNEFEN
 						actual.FLD_SERIAL = maskedTextBox1.Text; // Generic serial number
 						// Invariant culture keeps the decimal point independent of the machine
 						// locale, so 7.0 is always written as "7.0".
-						string _currentVer = _currentVerNum.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
-						sw.WriteLine(actual.ToString(_currentVer));
+						string versionText = _currentVerNum.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+						sw.WriteLine(actual.ToString(versionText));
 						sw.Flush();
 					}
 

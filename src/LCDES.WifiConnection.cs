@@ -589,8 +589,8 @@ namespace LORNEFEN
 
         private void userManualToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string executablePath = Application.StartupPath;
-            string userManualPath = Path.Combine(executablePath, "Documentation", "FLD_Console_User_Manual.pdf");
+            string appDirectory = Application.StartupPath;
+            string userManualPath = Path.Combine(appDirectory, "Documentation", "FLD_Console_User_Manual.pdf");
 
             if (File.Exists(userManualPath))
             {
