@@ -165,7 +165,6 @@ namespace LORNEFEN
 
 
 
-            crc_value = 0;
             if (arrayLength > 3)
             {
                 for (int i = 0; i < (arrayLength - 2); i++)
@@ -215,7 +214,6 @@ namespace LORNEFEN
 
             this.arrayLength = newarray.Length;
             this.array = newarray;
-            crc_value = 0;
 
             // Cleared first so a true left from the previous frame can't survive a mismatch.
             CRC_IS_OK = false;
@@ -488,13 +486,13 @@ namespace LORNEFEN
                     // BitConverter follows machine byte order, so reversing gives a big-endian
                     // read on a little-endian machine; 0x00 0x0C gives 12.
                     Array.Reverse(myValue_temp);
-                    TID_value = (int)(BitConverter.ToUInt16(myValue_temp, 0));
+                    TID_value = BitConverter.ToUInt16(myValue_temp, 0);
                     break;
 
                 case ((byte)18): //"LCDES_PC_ALLARM_EVENT"
                     Array.Copy(bigArray, 2, myValue_temp, 0, 2);
                     Array.Reverse(myValue_temp);
-                    TID_value = (int)(BitConverter.ToUInt16(myValue_temp, 0));
+                    TID_value = BitConverter.ToUInt16(myValue_temp, 0);
                     break;
 
                 default: TID_value = 0;

@@ -487,11 +487,10 @@ namespace LORNEFEN
                 }
                 toolStripReadFld.Enabled = true;
                 //-----------------------------------
-                string val_rx = messRead_FLD;
                 // The field between the first two commas holds the firmware CRC as decimal text.
                 // It is parsed as long and cast to uint, so values outside the uint range wrap. An
                 // empty or non-numeric field gives 0.
-                string crc = GetBetween(val_rx, ',', ',');
+                string crc = GetBetween(messRead_FLD, ',', ',');
 
                 uint crc_value = 0;
                 string versionCRC = "Unknown";
@@ -508,27 +507,24 @@ namespace LORNEFEN
                     }
 
                 }
-                // GetFirmare is an int, and the cast back to uint keeps the bits: 3000000000 is
-                // stored as -1294967296 and read back as 3000000000.
                 actual.GetFirmare = (int)crc_value;
-                uint CRC_rx = (uint)actual.GetFirmare;
 
-                Console.WriteLine("CRC letto: " + CRC_rx.ToString());
+                Console.WriteLine("CRC letto: " + crc_value.ToString());
                 messRead_FLD = "";
                  
                 toolStripComboBoxFLDModeSelection.Items.Clear();
                   toolStripMenuUpdater.Enabled = false;
                 // -----------[1] firmware detected!----------------
 
-                string crcVersionName = FirmwareResolver.GetVersionName(CRC_rx);
-                string crcDescription = FirmwareResolver.GetDescription(CRC_rx);
+                string crcVersionName = FirmwareResolver.GetVersionName(crc_value);
+                string crcDescription = FirmwareResolver.GetDescription(crc_value);
 
                 // A "CRC.ver" name selects bootloader handling: the data menus are disabled and
                 // only the updater stays available. Only CRC_BOOTLOADER_7_0 also starts the
                 // first-time WiFi setup.
                 if (crcVersionName == "CRC.ver")
                 {
-                    _isSeries7Device = CRC_rx == CRC_BOOTLOADER_7_0;
+                    _isSeries7Device = crc_value == CRC_BOOTLOADER_7_0;
                     this.toolStripComboBoxFLDModeSelection.Items.Add("BOOTLOADER MODE");
                     this.toolStripComboBoxFLDModeSelection.SelectedIndex = 0;
                     toolStripComboBoxFLDModeSelection.Enabled = false;
@@ -578,7 +574,7 @@ namespace LORNEFEN
                     }
                     else
                     {
-                        versionCRC = "Unknown CRC (Custom or Beta) (" + CRC_rx.ToString() + ")";
+                        versionCRC = "Unknown CRC (Custom or Beta) (" + crc_value.ToString() + ")";
                     }
 
                     // Reset delR flags

@@ -77,7 +77,7 @@ namespace LORNEFEN
                 // default of 90.
                 if (Elements[ID_PROBE].THAllarm < Elements[ID_PROBE].TLAllarm)
                 {
-                    DialogResult result = MessageBox.Show(this, "The temperature entered must be greater than lower temperature.", "Wrong value", MessageBoxButtons.OK);
+                    MessageBox.Show(this, "The temperature entered must be greater than lower temperature.", "Wrong value", MessageBoxButtons.OK);
 
                     Elements[ID_PROBE].THAllarm = Convert.ToSingle("90,0", CommaDecimal);
 
@@ -90,7 +90,7 @@ namespace LORNEFEN
             // Same check as on Enter, so a value typed without pressing Enter is still caught.
             if (Elements[ID_PROBE].THAllarm < Elements[ID_PROBE].TLAllarm)
             {
-                DialogResult result = MessageBox.Show(this, "The temperature entered must be greater than lower temperature.", "Wrong value", MessageBoxButtons.OK);
+                MessageBox.Show(this, "The temperature entered must be greater than lower temperature.", "Wrong value", MessageBoxButtons.OK);
 
                 Elements[ID_PROBE].THAllarm = Convert.ToSingle("90,0", CommaDecimal);
 
@@ -791,7 +791,7 @@ namespace LORNEFEN
             // A baud index out of range falls back to the first entry instead of throwing.
             if (new_index >= 0 && new_index < comboBoxVISI_BaudRate.Items.Count)
             {
-                comboBoxVISI_BaudRate.SelectedIndex = (int)new_index;
+                comboBoxVISI_BaudRate.SelectedIndex = new_index;
             }
             else
             {
@@ -826,7 +826,7 @@ namespace LORNEFEN
         private void UpdateCFG_ProbeTabSection()
         {
             // PType is used directly as the combo index, so it must be below the item count.
-            comboBoxProductType.SelectedIndex = (int)Elements[ID_PROBE].PType;
+            comboBoxProductType.SelectedIndex = Elements[ID_PROBE].PType;
             // Temporarily disable event to prevent the "Enable" checkbox from triggering on load
             textBoxSerialNumberProbe1.TextChanged -= textBoxSerialNumberProbe1_TextChanged;
             textBoxSerialNumberProbe1.Text = Elements[ID_PROBE].ProbeSN.ToString();
@@ -999,9 +999,9 @@ namespace LORNEFEN
             radioButtonViewUllage.Checked = (Elements[0].ViewProdUllageMode == 1);
             radioButtonViewProductMm.Checked = (Elements[0].ViewProdUllageMode == 2);
             // NumericUpDown.Value throws if ID_MODBUS lies outside the control's range.
-            Mdbus_Set_NumUpDown.Value = decimal.Parse(Elements[0].ID_MODBUS.ToString());
+            Mdbus_Set_NumUpDown.Value = Elements[0].ID_MODBUS;
             // BAUDRATE_MODBUS must be a valid item index here.
-            Mdbus_Set_CBox.SelectedIndex = (int)Elements[0].BAUDRATE_MODBUS;
+            Mdbus_Set_CBox.SelectedIndex = Elements[0].BAUDRATE_MODBUS;
             string baudRate = Elements[ID_PROBE].Huart1_Baudrate.ToString();
             // The probe bus baud rate is matched by its exact text. A rate not in the list is
             // shown as typed text.

@@ -276,7 +276,7 @@ namespace LORNEFEN
                 // rule when focus moves away without Enter.
                 if (Elements[ID_PROBE].Offset < 0)
                 {
-                    DialogResult msg1 = MessageBox.Show(this, "The offset value entered must positive.", "Wrong value", MessageBoxButtons.OK);
+                    MessageBox.Show(this, "The offset value entered must positive.", "Wrong value", MessageBoxButtons.OK);
                     Elements[ID_PROBE].Offset = System.Convert.ToSingle("0,0", CommaDecimal);
                     textBox_Offset.Text = System.Convert.ToString(Elements[ID_PROBE].Offset);
                 }
@@ -289,7 +289,7 @@ namespace LORNEFEN
             // Same rule as KeyDown_Offset, for leaving the box without pressing Enter.
             if (Elements[ID_PROBE].Offset < 0)
             {
-                DialogResult msg1 = MessageBox.Show(this, "The offset value entered must positive.", "Wrong value", MessageBoxButtons.OK);
+                MessageBox.Show(this, "The offset value entered must positive.", "Wrong value", MessageBoxButtons.OK);
                 Elements[ID_PROBE].Offset = System.Convert.ToSingle("0,0", CommaDecimal);
                 textBox_Offset.Text = System.Convert.ToString(Elements[ID_PROBE].Offset);
             }
@@ -464,7 +464,7 @@ namespace LORNEFEN
                 // A rejected value is replaced by textBoxHHAlarmText.
                 if (Elements[ID_PROBE].HHAllarm > Elements[ID_PROBE].HAllarm)
                 {
-                    DialogResult msg1 = MessageBox.Show(this, "The HHAlarm level entered must be lower than the HAlarm level.", "Wrong value", MessageBoxButtons.OK);
+                    MessageBox.Show(this, "The HHAlarm level entered must be lower than the HAlarm level.", "Wrong value", MessageBoxButtons.OK);
                     Elements[ID_PROBE].HHAllarm = System.Convert.ToSingle(textBoxHHAlarmText, CommaDecimal);
                     textBoxHHAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].HHAllarm);
                 }
@@ -477,7 +477,7 @@ namespace LORNEFEN
             // Same check as KeyDown_HHAlarm, for leaving the box without pressing Enter.
             if (Elements[ID_PROBE].HHAllarm > Elements[ID_PROBE].HAllarm)
             {
-                DialogResult msg1 = MessageBox.Show(this, "The HHAlarm level entered must be lower than the HAlarm level.", "Wrong value", MessageBoxButtons.OK);
+                MessageBox.Show(this, "The HHAlarm level entered must be lower than the HAlarm level.", "Wrong value", MessageBoxButtons.OK);
                 Elements[ID_PROBE].HHAllarm = System.Convert.ToSingle(textBoxHHAlarmText, CommaDecimal);
                 textBoxHHAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].HHAllarm);
             }
@@ -519,7 +519,7 @@ namespace LORNEFEN
                 // the two is edited, HAllarm is not left below HHAllarm.
                 if (Elements[ID_PROBE].HAllarm < Elements[ID_PROBE].HHAllarm)
                 {
-                    DialogResult msg1 = MessageBox.Show(this, "The HAlarm level entered must be higher than the HHAlarm level.", "Wrong value", MessageBoxButtons.OK);
+                    MessageBox.Show(this, "The HAlarm level entered must be higher than the HHAlarm level.", "Wrong value", MessageBoxButtons.OK);
                     Elements[ID_PROBE].HAllarm = System.Convert.ToSingle(textBoxHAlarmText, CommaDecimal);
                     textBoxHAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].HAllarm);
                 }
@@ -532,7 +532,7 @@ namespace LORNEFEN
             // Same check as KeyDown_HAlarm, for leaving the box without pressing Enter.
             if (Elements[ID_PROBE].HAllarm < Elements[ID_PROBE].HHAllarm)
             {
-                DialogResult msg1 = MessageBox.Show(this, "The HAlarm level entered must be higher than the HHAlarm level.", "Wrong value", MessageBoxButtons.OK);
+                MessageBox.Show(this, "The HAlarm level entered must be higher than the HHAlarm level.", "Wrong value", MessageBoxButtons.OK);
                 Elements[ID_PROBE].HAllarm = System.Convert.ToSingle(textBoxHAlarmText, CommaDecimal);
                 textBoxHAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].HAllarm);
             }
@@ -574,7 +574,7 @@ namespace LORNEFEN
                 // reset to a fixed 90, written with a comma as decimal separator.
                 if (Elements[ID_PROBE].LLAllarm > Elements[ID_PROBE].LAllarm)
                 {
-                    DialogResult msg1 = MessageBox.Show(this, "The LAlarm level entered must be higher than the LLAlarm level.", "Wrong value", MessageBoxButtons.OK);
+                    MessageBox.Show(this, "The LAlarm level entered must be higher than the LLAlarm level.", "Wrong value", MessageBoxButtons.OK);
                     Elements[ID_PROBE].LAllarm = System.Convert.ToSingle("90,0", CommaDecimal);
                     textBoxLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].LAllarm);
                 }
@@ -588,7 +588,7 @@ namespace LORNEFEN
             // Enter.
             if (Elements[ID_PROBE].LLAllarm > Elements[ID_PROBE].LAllarm)
             {
-                DialogResult msg1 = MessageBox.Show(this, "The LAlarm level entered must be higher than the LLAlarm level.", "Wrong value", MessageBoxButtons.OK);
+                MessageBox.Show(this, "The LAlarm level entered must be higher than the LLAlarm level.", "Wrong value", MessageBoxButtons.OK);
                 Elements[ID_PROBE].LAllarm = System.Convert.ToSingle("90,0", CommaDecimal);
                 textBoxLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].LAllarm);
             }
@@ -630,7 +630,7 @@ namespace LORNEFEN
                 // from textBoxLLAlarmText.
                 if (Elements[ID_PROBE].LAllarm < Elements[ID_PROBE].LLAllarm)
                 {
-                    DialogResult msg1 = MessageBox.Show(this, "The LLAlarm level entered must be lower than the LAlarm level.", "Wrong value", MessageBoxButtons.OK);
+                    MessageBox.Show(this, "The LLAlarm level entered must be lower than the LAlarm level.", "Wrong value", MessageBoxButtons.OK);
                     Elements[ID_PROBE].LLAllarm = System.Convert.ToSingle(textBoxLLAlarmText, CommaDecimal);
                     textBoxLLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].LLAllarm);
                 }
@@ -643,7 +643,7 @@ namespace LORNEFEN
             // Same check as KeyDown_LLAlarm, for leaving the box without pressing Enter.
             if (Elements[ID_PROBE].LAllarm < Elements[ID_PROBE].LLAllarm)
             {
-                DialogResult msg1 = MessageBox.Show(this, "The LLAlarm level entered must be lower than the LAlarm level.", "Wrong value", MessageBoxButtons.OK);
+                MessageBox.Show(this, "The LLAlarm level entered must be lower than the LAlarm level.", "Wrong value", MessageBoxButtons.OK);
                 Elements[ID_PROBE].LLAllarm = System.Convert.ToSingle(textBoxLLAlarmText, CommaDecimal);
                 textBoxLLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].LLAllarm);
             }
@@ -685,7 +685,7 @@ namespace LORNEFEN
                 // POffset at 50, a level of 40 is rejected and 50 passes.
                 if (Elements[ID_PROBE].WLAllarm < 1 || Elements[ID_PROBE].WLAllarm < Elements[ID_PROBE].POffset)
                 {
-                    DialogResult msg1 = MessageBox.Show(this, "The Water level entered must positive and lower than water offset.", "Wrong value", MessageBoxButtons.OK);
+                    MessageBox.Show(this, "The Water level entered must positive and lower than water offset.", "Wrong value", MessageBoxButtons.OK);
                     Elements[ID_PROBE].WLAllarm = System.Convert.ToSingle(textBoxWaterAlarmText, CommaDecimal);
                     textBoxWaterAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].WLAllarm);
                 }
@@ -698,7 +698,7 @@ namespace LORNEFEN
             // Same check as KeyDown_WaterAlarm, for leaving the box without pressing Enter.
             if (Elements[ID_PROBE].WLAllarm < 1 || Elements[ID_PROBE].WLAllarm < Elements[ID_PROBE].POffset)
             {
-                DialogResult msg1 = MessageBox.Show(this, "The Water level entered must positive and lower than water offset.", "Wrong value", MessageBoxButtons.OK);
+                MessageBox.Show(this, "The Water level entered must positive and lower than water offset.", "Wrong value", MessageBoxButtons.OK);
                 Elements[ID_PROBE].WLAllarm = System.Convert.ToSingle(textBoxWaterAlarmText, CommaDecimal);
                 textBoxWaterAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].WLAllarm);
             }
@@ -753,7 +753,7 @@ namespace LORNEFEN
                 // restored from textBoxTempLowText.
                 if (Elements[ID_PROBE].TLAllarm > Elements[ID_PROBE].THAllarm)
                 {
-                    DialogResult msg1 = MessageBox.Show(this, "The temperature entered must be lower than high temperature.", "Wrong value", MessageBoxButtons.OK);
+                    MessageBox.Show(this, "The temperature entered must be lower than high temperature.", "Wrong value", MessageBoxButtons.OK);
                     Elements[ID_PROBE].TLAllarm = System.Convert.ToSingle(textBoxTempLowText, CommaDecimal);
                     textBoxTempLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].TLAllarm);
                 }
@@ -766,7 +766,7 @@ namespace LORNEFEN
             // Same check as KeyDown_TempLowAlarm, for leaving the box without pressing Enter.
             if (Elements[ID_PROBE].TLAllarm > Elements[ID_PROBE].THAllarm)
             {
-                DialogResult msg1 = MessageBox.Show(this, "The temperature entered must be lower than high temperature.", "Wrong value", MessageBoxButtons.OK);
+                MessageBox.Show(this, "The temperature entered must be lower than high temperature.", "Wrong value", MessageBoxButtons.OK);
                 Elements[ID_PROBE].TLAllarm = System.Convert.ToSingle(textBoxTempLowText, CommaDecimal);
                 textBoxTempLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].TLAllarm);
             }

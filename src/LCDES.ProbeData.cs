@@ -407,10 +407,8 @@ namespace LORNEFEN
 
                 foreach (byte b in bytes)
                 {
-                    uint temp = (uint)b << 24;
-                    // temp >> 24 is just b again. The table index is the top CRC byte XOR the
-                    // input byte.
-                    crc = (crc << 8) ^ crcTable[((crc >> 24) ^ (temp >> 24)) & 0xFF];
+                    // The table index is the top CRC byte XOR the input byte.
+                    crc = (crc << 8) ^ crcTable[((crc >> 24) ^ b) & 0xFF];
                 }
 
                 // The top bit is cleared so the value fits a non-negative int, e.g. 0x80000001

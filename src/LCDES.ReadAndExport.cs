@@ -66,9 +66,8 @@ namespace LORNEFEN
                     {
                         short baudIndex;
                         int LAST_INDEX;
-                        int nwrote = nElement;
 
-                        switch (nwrote)
+                        switch (nElement)
                         {
                             // Field 0 is the 1-based probe row sent by the board. A row of 0 makes
                             // nRow -1, which ends the loop below.
@@ -257,18 +256,18 @@ namespace LORNEFEN
                                 Elements[nRow].Spare_Version_1 = Convert.ToSingle(str, CommaDecimal);
                                 break;
                             default:
-                                if (nwrote >= 34 && nwrote < 234)
+                                if (nElement >= 34 && nElement < 234)
                                 {
                                     LAST_INDEX = firstInd;
                                     str = GetBetween(tempstr2, ',', ',');
                                     // Fields 34..233 are the 200 table points. Each field is
                                     // "level,volume", e.g. field 36 fills point 2.
-                                    Elements[nRow].setLevel(nwrote - 34, int.Parse(str));
+                                    Elements[nRow].setLevel(nElement - 34, int.Parse(str));
                                     LAST_INDEX += 1 + str.Length;
                                     count = lastInd - LAST_INDEX;
                                     tempstr2 = messRead_FLD.Substring(LAST_INDEX, count);
                                     str = GetBetween(tempstr2, ',', ',');
-                                    Elements[nRow].setVolume(nwrote - 34, int.Parse(str));
+                                    Elements[nRow].setVolume(nElement - 34, int.Parse(str));
                                     // As in case 4, str is reset to the full "level,volume" field
                                     // so the cursor skips the whole pair.
                                     tempstr2 = messRead_FLD.Substring(firstInd, count);

@@ -63,10 +63,10 @@ namespace LORNEFEN
 
 
             //IDModbus
-            numericUpDownIDMODBUS.Value = decimal.Parse(Elements[0].ID_MODBUS.ToString());
+            numericUpDownIDMODBUS.Value = Elements[0].ID_MODBUS;
 
             //BAUDRATEModBus
-            comboBox_MODBUS_BaudRate.SelectedIndex = (int)Elements[0].BAUDRATE_MODBUS;
+            comboBox_MODBUS_BaudRate.SelectedIndex = Elements[0].BAUDRATE_MODBUS;
 
             // A single delay field feeds the display time on the MODBUS, VISY and HECTRON pages.
             string value1 = Elements[0].DelayPage4_VisyModbusHectronic.ToString();
@@ -168,11 +168,11 @@ namespace LORNEFEN
             textBox_CFG_ID_4.Text = Convert.ToString(Elements[3].HectronSpecID);
             textBox_CFG_ID_5.Text = Convert.ToString(Elements[4].HectronSpecID);
 
-            textBox_CFG_NAME_1.Text = Convert.ToString(Elements[0].HectronSpecName);
-            textBox_CFG_NAME_2.Text = Convert.ToString(Elements[1].HectronSpecName);
-            textBox_CFG_NAME_3.Text = Convert.ToString(Elements[2].HectronSpecName);
-            textBox_CFG_NAME_4.Text = Convert.ToString(Elements[3].HectronSpecName);
-            textBox_CFG_NAME_5.Text = Convert.ToString(Elements[4].HectronSpecName);
+            textBox_CFG_NAME_1.Text = Elements[0].HectronSpecName;
+            textBox_CFG_NAME_2.Text = Elements[1].HectronSpecName;
+            textBox_CFG_NAME_3.Text = Elements[2].HectronSpecName;
+            textBox_CFG_NAME_4.Text = Elements[3].HectronSpecName;
+            textBox_CFG_NAME_5.Text = Elements[4].HectronSpecName;
 
             // "N0" adds the current culture's group separator and drops decimals. For example,
             // 12500 shows as "12,500" under en-US.
@@ -364,7 +364,6 @@ namespace LORNEFEN
         private void toolStripComboBoxProbeSelection_Click(object sender, EventArgs e)
         {
             short number_elements = 0;
-            short first_free_element = (short)Elements.Count;
 
             // Compacts the list. A zero-serial element followed by a used one is removed and a
             // blank element is appended. Later probes move up one slot and Elements.Count stays
@@ -722,7 +721,7 @@ namespace LORNEFEN
                 comboBoxRow0.SelectedIndex == comboBoxRow3.SelectedIndex ||
                 comboBoxRow0.SelectedIndex == comboBoxRow4.SelectedIndex)
             {
-                var result = MessageBox.Show(this, "The selected address is already being used.", "Attention: wrong address", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(this, "The selected address is already being used.", "Attention: wrong address", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 // Resetting to "None" fires this handler again, which writes None's index into the
                 // nibble. The stored value therefore ends as None, not as the rejected duplicate.
                 comboBoxRow0.SelectedIndex = comboBoxRow0.Items.IndexOf("None");
@@ -751,7 +750,7 @@ namespace LORNEFEN
                 comboBoxRow1.SelectedIndex == comboBoxRow3.SelectedIndex ||
                 comboBoxRow1.SelectedIndex == comboBoxRow4.SelectedIndex)
             {
-                var result = MessageBox.Show(this, "The selected address is already being used.", "Attention: wrong address", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(this, "The selected address is already being used.", "Attention: wrong address", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 comboBoxRow1.SelectedIndex = comboBoxRow1.Items.IndexOf("None");
                 comboBoxRow1Type.SelectedIndex = comboBoxRow1Type.Items.IndexOf("None");
             }
@@ -774,7 +773,7 @@ namespace LORNEFEN
                 comboBoxRow2.SelectedIndex == comboBoxRow3.SelectedIndex ||
                 comboBoxRow2.SelectedIndex == comboBoxRow4.SelectedIndex)
             {
-                var result = MessageBox.Show(this, "The selected address is already being used.", "Attention: wrong address", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(this, "The selected address is already being used.", "Attention: wrong address", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 comboBoxRow2.SelectedIndex = comboBoxRow2.Items.IndexOf("None");
                 comboBoxRow2Type.SelectedIndex = comboBoxRow2Type.Items.IndexOf("None");
             }
@@ -797,7 +796,7 @@ namespace LORNEFEN
                 comboBoxRow3.SelectedIndex == comboBoxRow2.SelectedIndex ||
                 comboBoxRow3.SelectedIndex == comboBoxRow4.SelectedIndex)
             {
-                var result = MessageBox.Show(this, "The selected address is already being used.", "Attention: wrong address", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(this, "The selected address is already being used.", "Attention: wrong address", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 comboBoxRow3.SelectedIndex = comboBoxRow3.Items.IndexOf("None");
                 comboBoxRow3Type.SelectedIndex = comboBoxRow3Type.Items.IndexOf("None");
             }

@@ -36,7 +36,7 @@ namespace LORNEFEN
 					 (comboBoxRow4.SelectedIndex == comboBoxRow3.SelectedIndex))
 			{
 				// Show a message and reset the selection if there is a conflict
-				DialogResult result = MessageBox.Show(this, "The selected address is already being used.", "Attention: wrong address", MessageBoxButtons.OK, MessageBoxIcon.Information);
+				MessageBox.Show(this, "The selected address is already being used.", "Attention: wrong address", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				// Setting SelectedIndex re-raises this handler, which then writes the "None" index
 				// into bits 16–19 in place of the rejected address.
 				comboBoxRow4.SelectedIndex = comboBoxRow4.Items.IndexOf("None");
@@ -131,7 +131,7 @@ namespace LORNEFEN
 		private void comboBoxProductType_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			// ID_PROBE selects which element receives the product type.
-			Elements[(int)ID_PROBE].PType = (short)comboBoxProductType.SelectedIndex;
+			Elements[ID_PROBE].PType = (short)comboBoxProductType.SelectedIndex;
 		}
 
 		private void textBoxWifiSSID_TextChanged(object sender, EventArgs e)

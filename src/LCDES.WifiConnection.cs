@@ -636,12 +636,11 @@ namespace LORNEFEN
         private void ProbeCheckBox_CheckedChanged(object sender, EventArgs e)
         {
             uint mask = 0;
-            CheckBox[] checkboxes = { checkBox1, checkBox2, checkBox3, checkBox4, checkBox5, checkBox6, checkBox7, checkBox8, checkBox9, checkBox10, checkBox11, checkBox12, checkBox13, checkBox14, checkBox15, checkBox16 };
             int totalChecked = 0;
 
-            for (int i = 0; i < checkboxes.Length; i++)
+            for (int i = 0; i < probeCheckBoxes.Length; i++)
             {
-                if (checkboxes[i].Checked)
+                if (probeCheckBoxes[i].Checked)
                 {
                     // Bit i stands for checkBox(i + 1), so the 16 boxes fill only the low 16 bits.
                     // For example, checkBox1 and checkBox3 give 0x0005. The mask is rebuilt from

@@ -849,14 +849,14 @@ namespace LORNEFEN
             {
                 // The selected radio button writes 0 or 1 into HectronSpecID of the element at
                 // ID_PROBE.
-                this.Elements[(int)ID_PROBE].HectronSpecID = (short)0;
+                this.Elements[ID_PROBE].HectronSpecID = 0;
             }
         }
 
         private void LSI_rButton_AVG_1_CheckedChanged(object sender, System.EventArgs e)
         {
             if (LSI_rButton_AVG_1.Checked)
-                this.Elements[(int)ID_PROBE].HectronSpecID = (short)1;
+                this.Elements[ID_PROBE].HectronSpecID = 1;
         }
 
         #endregion
@@ -1002,12 +1002,12 @@ namespace LORNEFEN
             Elements[0].cleanVolume();
 
             // Dati minimi nel primo punto
-            Elements[0].setLevel(0, (short)0);
-            Elements[0].setVolume(0, (short)0);
+            Elements[0].setLevel(0, 0);
+            Elements[0].setVolume(0, 0);
 
             // The second point maps level 1000 to volume 1000, giving a linear table from 0.
-            Elements[0].setLevel(1, (short)1000);
-            Elements[0].setVolume(1, (short)1000);
+            Elements[0].setLevel(1, 1000);
+            Elements[0].setVolume(1, 1000);
 
             // Two points are in use, at indices 0 and 1.
             Elements[0].LAST_TablePoint = 2;

@@ -696,7 +696,7 @@ namespace LORNEFEN
                                     // Milliseconds / 10 gives hundredths. For example, 1234 ms is
                                     // shown as 00:00:01.23.
                                     string currentElapsedTime = $"{currentTime.Hours:00}:{currentTime.Minutes:00}:{currentTime.Seconds:00}.{currentTime.Milliseconds / 10:00}";
-                                    LoadingTime_Txt.Text = $"{currentElapsedTime}";
+                                    LoadingTime_Txt.Text = currentElapsedTime;
 
                                 }));
                                 // WriteLine appends the port's NewLine after the command.
@@ -718,7 +718,7 @@ namespace LORNEFEN
                                         First_Row.ForeColor = Color.Red;
                                         TimeSpan currentTime = stopwatch.Elapsed;
                                         string currentElapsedTime = $"{currentTime.Hours:00}:{currentTime.Minutes:00}:{currentTime.Seconds:00}.{currentTime.Milliseconds / 10:00}";
-                                        LoadingTime_Txt.Text = $"{currentElapsedTime}";
+                                        LoadingTime_Txt.Text = currentElapsedTime;
                                     }));
                                     // Waits 500 ms after a failed attempt before resending the
                                     // same block.
@@ -877,7 +877,7 @@ namespace LORNEFEN
                 this.Invoke(new MethodInvoker(() => {
                     TimeSpan elapsed = stopwatch.Elapsed;
                     string elapsedTime = $"{elapsed.Hours:00}:{elapsed.Minutes:00}:{elapsed.Seconds:00}.{elapsed.Milliseconds / 10:00}";
-                    LoadingTime_Txt.Text = $"{elapsedTime}";
+                    LoadingTime_Txt.Text = elapsedTime;
 
                     if (fileSendSuccessful)
                     {
