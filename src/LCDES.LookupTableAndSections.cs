@@ -47,10 +47,10 @@ namespace LORNEFEN
                     if (result == DialogResult.Cancel || result == DialogResult.No)
                     {
 
-                        // Cancel restores the default high alarm of 90. The literal uses a comma
+                        // Cancel restores the default high alarm of 90. The default uses a comma
                         // to match the text after the normalization above, and Convert.ToSingle
                         // parses it in the comma-decimal culture, like user input.
-                        Elements[ID_PROBE].THAllarm = Convert.ToSingle("90,0", CommaDecimal);
+                        Elements[ID_PROBE].THAllarm = Convert.ToSingle(textBoxTempHighText, CommaDecimal);
 
                         textBoxTempHAlarm.Text = Convert.ToString(Elements[ID_PROBE].THAllarm);
                     }
@@ -79,7 +79,7 @@ namespace LORNEFEN
                 {
                     MessageBox.Show(this, "The temperature entered must be greater than lower temperature.", "Wrong value", MessageBoxButtons.OK);
 
-                    Elements[ID_PROBE].THAllarm = Convert.ToSingle("90,0", CommaDecimal);
+                    Elements[ID_PROBE].THAllarm = Convert.ToSingle(textBoxTempHighText, CommaDecimal);
 
                     textBoxTempHAlarm.Text = Convert.ToString(Elements[ID_PROBE].THAllarm);
                 }
@@ -92,7 +92,7 @@ namespace LORNEFEN
             {
                 MessageBox.Show(this, "The temperature entered must be greater than lower temperature.", "Wrong value", MessageBoxButtons.OK);
 
-                Elements[ID_PROBE].THAllarm = Convert.ToSingle("90,0", CommaDecimal);
+                Elements[ID_PROBE].THAllarm = Convert.ToSingle(textBoxTempHighText, CommaDecimal);
 
                 textBoxTempHAlarm.Text = Convert.ToString(Elements[ID_PROBE].THAllarm);
             }

@@ -251,7 +251,7 @@ namespace LORNEFEN
                     {
                         // Cancel resets the offset to 0. Setting Text raises TextChanged again,
                         // and that pass parses the new value.
-                        Elements[ID_PROBE].Offset = System.Convert.ToSingle("0,0", CommaDecimal);
+                        Elements[ID_PROBE].Offset = System.Convert.ToSingle(textBoxOffset, CommaDecimal);
                         textBox_Offset.Text = System.Convert.ToString(Elements[ID_PROBE].Offset);
                     }
                     else if (result == DialogResult.Retry)
@@ -277,7 +277,7 @@ namespace LORNEFEN
                 if (Elements[ID_PROBE].Offset < 0)
                 {
                     MessageBox.Show(this, "The offset value entered must positive.", "Wrong value", MessageBoxButtons.OK);
-                    Elements[ID_PROBE].Offset = System.Convert.ToSingle("0,0", CommaDecimal);
+                    Elements[ID_PROBE].Offset = System.Convert.ToSingle(textBoxOffset, CommaDecimal);
                     textBox_Offset.Text = System.Convert.ToString(Elements[ID_PROBE].Offset);
                 }
             }
@@ -290,7 +290,7 @@ namespace LORNEFEN
             if (Elements[ID_PROBE].Offset < 0)
             {
                 MessageBox.Show(this, "The offset value entered must positive.", "Wrong value", MessageBoxButtons.OK);
-                Elements[ID_PROBE].Offset = System.Convert.ToSingle("0,0", CommaDecimal);
+                Elements[ID_PROBE].Offset = System.Convert.ToSingle(textBoxOffset, CommaDecimal);
                 textBox_Offset.Text = System.Convert.ToString(Elements[ID_PROBE].Offset);
             }
         }
@@ -571,11 +571,11 @@ namespace LORNEFEN
             if (e.KeyCode == Keys.Return)
             {
                 // LAllarm must not be below LLAllarm, and equal values pass. A rejected LAllarm is
-                // reset to a fixed 90, written with a comma as decimal separator.
+                // reset to the default 90, written with a comma as decimal separator.
                 if (Elements[ID_PROBE].LLAllarm > Elements[ID_PROBE].LAllarm)
                 {
                     MessageBox.Show(this, "The LAlarm level entered must be higher than the LLAlarm level.", "Wrong value", MessageBoxButtons.OK);
-                    Elements[ID_PROBE].LAllarm = System.Convert.ToSingle("90,0", CommaDecimal);
+                    Elements[ID_PROBE].LAllarm = System.Convert.ToSingle(textBoxLAlarmText, CommaDecimal);
                     textBoxLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].LAllarm);
                 }
             }
@@ -584,12 +584,12 @@ namespace LORNEFEN
         // Funzione di gestione dell'evento dell'uscita dal campo Edit L Alarm
         private void Leave_LAlarm(object sender, EventArgs e)
         {
-            // Same check and fixed reset as KeyDown_LAlarm, for leaving the box without pressing
+            // Same check and reset as KeyDown_LAlarm, for leaving the box without pressing
             // Enter.
             if (Elements[ID_PROBE].LLAllarm > Elements[ID_PROBE].LAllarm)
             {
                 MessageBox.Show(this, "The LAlarm level entered must be higher than the LLAlarm level.", "Wrong value", MessageBoxButtons.OK);
-                Elements[ID_PROBE].LAllarm = System.Convert.ToSingle("90,0", CommaDecimal);
+                Elements[ID_PROBE].LAllarm = System.Convert.ToSingle(textBoxLAlarmText, CommaDecimal);
                 textBoxLAlarm.Text = System.Convert.ToString(Elements[ID_PROBE].LAllarm);
             }
         }

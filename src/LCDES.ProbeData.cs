@@ -281,8 +281,8 @@ namespace LORNEFEN
             /// <summary>
             /// "Bit" indicating the stored reference table of the level
             /// </summary> 
-            private int[] VolumeArray = new int[200];
-            private int[] LevelArray = new int[200];
+            private int[] VolumeArray = new int[maxRowCount];
+            private int[] LevelArray = new int[maxRowCount];
             /// <summary>
             /// Reference table of the level
             /// </summary> 
@@ -442,8 +442,7 @@ namespace LORNEFEN
                 // field. WIFI_State is written as 0 or 1.
                 val += SSID + ";" + SSID_PASSWORD + ";" + Convert.ToInt32(WIFI_State) + ";" + DisplayViewConfig + ";";
                 val += ProbeSN + ";" + ID_PROGRAM + ";" + FLD_MODE + ";" + LAST_TablePoint + ";";
-                // Writes one "level,volume;" pair per row whatever LAST_TablePoint holds. A
-                // maxRowCount above 200 throws inside getLevel.
+                // Writes one "level,volume;" pair per row whatever LAST_TablePoint holds.
                 for (int i = 0; i < maxRowCount; i++) // line of values for Level/Volume
                 {
                     val += getLevel(i) + "," + getVolume(i) + ";";

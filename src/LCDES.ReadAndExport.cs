@@ -486,9 +486,9 @@ namespace LORNEFEN
                     {
                         ID_PROBE++;
                         toolStripStatusLabelInfo.Text = "Loading Probe Configuration : " + (ID_PROBE + 1).ToString() + " of " + probeCount.ToString();
-                        // Pauses before the next probe: 500 ms over WiFi, otherwise maxRowCount
+                        // Pauses before the next probe: 500 ms over WiFi, otherwise 200
                         // milliseconds. The calling thread is blocked meanwhile.
-                        Thread.Sleep(isWifiMode ? 500 : maxRowCount);
+                        Thread.Sleep(isWifiMode ? 500 : 200);
                         LoadDataToFLD(ID_PROBE, false);
 
                         if (ID_PROBE == probeCount - 1)
@@ -560,14 +560,14 @@ namespace LORNEFEN
         }
 
         /// <summary>
-        /// Sends the tilt request, then blocks for maxRowCount milliseconds before closing
+        /// Sends the tilt request, then blocks for 200 milliseconds before closing
         /// communication. The reply is not read here.
         /// </summary>
         public void ReadTiltFLDValue()
         {
             string StrToSend = "getXYANG";
             SendObj_OnSerial(StrToSend);
-            Thread.Sleep(maxRowCount);
+            Thread.Sleep(200);
             StopFLDCommunication();
         }
 

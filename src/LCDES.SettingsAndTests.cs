@@ -459,7 +459,7 @@ namespace LORNEFEN
 			// Prepare the command string and send it via SendObj_OnSerial
 			string command = "getTIMU";
 			SendObj_OnSerial(command);
-			Thread.Sleep(maxRowCount);
+			Thread.Sleep(200);
 			
 			// Stop communication
 			StopFLDCommunication();
@@ -472,7 +472,7 @@ namespace LORNEFEN
 			SendObj_OnSerial(command);
 
 			// Wait for reception events
-			Thread.Sleep(maxRowCount);
+			Thread.Sleep(200);
 
 			// Stop communication
 			StopFLDCommunication();
@@ -489,7 +489,7 @@ namespace LORNEFEN
 			SendObj_OnSerial(command);
 
 			// Wait for reception events
-			Thread.Sleep(maxRowCount);
+			Thread.Sleep(200);
 
 			// Stop communication
 			StopFLDCommunication();
@@ -506,7 +506,7 @@ namespace LORNEFEN
 			SendObj_OnSerial(command);
 
 			// Wait for reception events
-			Thread.Sleep(maxRowCount);
+			Thread.Sleep(200);
 
 			// Stop communication
 			StopFLDCommunication();
@@ -648,7 +648,7 @@ namespace LORNEFEN
 			isTestRS485 = true;
 			actual.TEST_TM = DateTime.Now;
 
-			// TestRS485 already sleeps for maxRowCount ms and stops communication before
+			// TestRS485 already sleeps for 200 ms and stops communication before
 			// returning, so the 4000 ms timeout starts only after that.
 			TestRS485();
 
@@ -673,7 +673,7 @@ namespace LORNEFEN
 		private async Task<bool> RunTestOUTAAsync()
 		{
 			actual.TEST_TM = DateTime.Now;
-			// TestOUTA sleeps maxRowCount ms and stops communication before the 1000 ms pause
+			// TestOUTA sleeps 200 ms and stops communication before the 1000 ms pause
 			// begins.
 			TestOUTA(true);
 
