@@ -390,23 +390,23 @@ namespace LORNEFEN
 
             switch (address)
             {
-                case ((byte)1): returnValue = MESSAG_ADDR.PC_LCDES_START_RUN;
+                case (byte)MESSAG_ADDR.PC_LCDES_START_RUN: returnValue = MESSAG_ADDR.PC_LCDES_START_RUN;
                     break;
-                case ((byte)2): returnValue = MESSAG_ADDR.PC_LCDES_END_RUN;
+                case (byte)MESSAG_ADDR.PC_LCDES_END_RUN: returnValue = MESSAG_ADDR.PC_LCDES_END_RUN;
                     break;
-                case ((byte)3): returnValue = MESSAG_ADDR.PC_LCDES_DATETIME;
+                case (byte)MESSAG_ADDR.PC_LCDES_DATETIME: returnValue = MESSAG_ADDR.PC_LCDES_DATETIME;
                     break;
-                case ((byte)16): returnValue = MESSAG_ADDR.LCDES_PC_TAGS;
+                case (byte)MESSAG_ADDR.LCDES_PC_TAGS: returnValue = MESSAG_ADDR.LCDES_PC_TAGS;
                     break;
-                case ((byte)17): returnValue = MESSAG_ADDR.LCDES_PC_ENDTAGS;
+                case (byte)MESSAG_ADDR.LCDES_PC_ENDTAGS: returnValue = MESSAG_ADDR.LCDES_PC_ENDTAGS;
                     break;
-               case ((byte)18): returnValue = MESSAG_ADDR.LCDES_PC_ALLARM_EVENT;
+               case (byte)MESSAG_ADDR.LCDES_PC_ALLARM_EVENT: returnValue = MESSAG_ADDR.LCDES_PC_ALLARM_EVENT;
                     break;
-               case ((byte)19): returnValue = MESSAG_ADDR.LCDES_PC_NOALARM;
+               case (byte)MESSAG_ADDR.LCDES_PC_NOALARM: returnValue = MESSAG_ADDR.LCDES_PC_NOALARM;
                     break;
-               case ((byte)20): returnValue = MESSAG_ADDR.LCDES_PC_ENDALARM;
+               case (byte)MESSAG_ADDR.LCDES_PC_ENDALARM: returnValue = MESSAG_ADDR.LCDES_PC_ENDALARM;
                     break;
-                case ((byte)21): returnValue = MESSAG_ADDR.LCDES_PC_START_INFO;
+                case (byte)MESSAG_ADDR.LCDES_PC_START_INFO: returnValue = MESSAG_ADDR.LCDES_PC_START_INFO;
                     break;
             
             }
@@ -424,23 +424,23 @@ namespace LORNEFEN
             int messageSize = 0;
             switch (address)
             {
-                case ((byte)1): messageSize = 3;//MESSAG_ADDR.PC_LCDES_START_RUN;
+                case (byte)MESSAG_ADDR.PC_LCDES_START_RUN: messageSize = 3;
                     break;
-                case ((byte)2): messageSize = 3;//MESSAG_ADDR.PC_LCDES_END_RUN;
+                case (byte)MESSAG_ADDR.PC_LCDES_END_RUN: messageSize = 3;
                     break;
-                case ((byte)3): messageSize = 9;//MESSAG_ADDR.PC_LCDES_DATETIME;
+                case (byte)MESSAG_ADDR.PC_LCDES_DATETIME: messageSize = 9;
                     break;
-                case ((byte)16): messageSize = 5 + dinamic;//MESSAG_ADDR.LCDES_PC_TAGS;
+                case (byte)MESSAG_ADDR.LCDES_PC_TAGS: messageSize = 5 + dinamic;
                     break;
-                case ((byte)17): messageSize = 3;// MESSAG_ADDR.LCDES_PC_ENDTAGS;
+                case (byte)MESSAG_ADDR.LCDES_PC_ENDTAGS: messageSize = 3;
                     break;
-                case ((byte)18): messageSize = 4+dinamic+8;//MESSAG_ADDR.LCDES_PC_ALLARM_EVENT;
+                case (byte)MESSAG_ADDR.LCDES_PC_ALLARM_EVENT: messageSize = 4+dinamic+8;
                     break;
-                case ((byte)19): messageSize = 3;//MESSAG_ADDR.LCDES_PC_NOALARM;
+                case (byte)MESSAG_ADDR.LCDES_PC_NOALARM: messageSize = 3;
                     break;
-                case ((byte)20): messageSize = 3;//MESSAG_ADDR.LCDES_PC_ENDALARM;
+                case (byte)MESSAG_ADDR.LCDES_PC_ENDALARM: messageSize = 3;
                     break;
-                case ((byte)21): messageSize = 10;//MESSAG_ADDR.LCDES_PC_START_INFO;
+                case (byte)MESSAG_ADDR.LCDES_PC_START_INFO: messageSize = 10;
                     break;
                 default: messageSize = 0;
                     break;
@@ -458,9 +458,9 @@ namespace LORNEFEN
             Boolean op = false;
             switch (address)
             {
-                case ((byte)16): op = true; //"LCDES_PC_TAGS"
+                case (byte)MESSAG_ADDR.LCDES_PC_TAGS: op = true;
                     break;
-                case ((byte)18): op = true; //"LCDES_PC_ALLARM_EVENT"
+                case (byte)MESSAG_ADDR.LCDES_PC_ALLARM_EVENT: op = true;
                     break;
                 default: op = false;
                     break;
@@ -481,7 +481,7 @@ namespace LORNEFEN
 
             switch (bigArray[0])
             {
-                case ((byte)16): //"LCDES_PC_TAGS"
+                case (byte)MESSAG_ADDR.LCDES_PC_TAGS:
                     Array.Copy(bigArray, 1, myValue_temp, 0, 2);
                     // BitConverter follows machine byte order, so reversing gives a big-endian
                     // read on a little-endian machine; 0x00 0x0C gives 12.
@@ -489,7 +489,7 @@ namespace LORNEFEN
                     TID_value = BitConverter.ToUInt16(myValue_temp, 0);
                     break;
 
-                case ((byte)18): //"LCDES_PC_ALLARM_EVENT"
+                case (byte)MESSAG_ADDR.LCDES_PC_ALLARM_EVENT:
                     Array.Copy(bigArray, 2, myValue_temp, 0, 2);
                     Array.Reverse(myValue_temp);
                     TID_value = BitConverter.ToUInt16(myValue_temp, 0);
@@ -658,8 +658,7 @@ namespace LORNEFEN
         }
 
         /// <summary>
-        /// Each value is the address byte on the wire. ConvertByteToMESSAG_ADDR, GetMessageSize and
-        /// IsDinamic list the same numbers and must match.
+        /// Each value is the address byte on the wire.
         /// </summary>
         public enum MESSAG_ADDR : byte 
         {
