@@ -190,7 +190,7 @@ namespace LORNEFEN
 			}
 			else
 			{
-				// Preserved old logic (size check 32 char)
+				// Older firmware: any SSID of 1 to 32 characters
 				if (!string.IsNullOrEmpty(textBoxWifiSSID.Text) && textBoxWifiSSID.Text.Length <= 32)
 				{
 					textBoxWifiSSID.BackColor = Color.White;

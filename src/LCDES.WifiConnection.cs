@@ -357,7 +357,7 @@ namespace LORNEFEN
                 SendObj_OnSerial(ResetFLD);
                 Thread.Sleep(100);
 
-                // 2. STEP ZERO: Stop the communication logic immediately
+                // 2. Stop the communication logic immediately
                 StopFLDCommunication();
 
                 // 3. Disable the Tab now that communication stopped
