@@ -850,17 +850,17 @@ namespace LORNEFEN
 			{
 				var probeIdTextBox = (TextBox)this.Controls.Find($"textBox_CFG_ID_{i + 1}", true).FirstOrDefault();
 				var probeNameTextBox = (TextBox)this.Controls.Find($"textBox_CFG_NAME_{i + 1}", true).FirstOrDefault();
-				var probeLabelID = (Label)this.Controls.Find($"labelCFG_{i + 1}", true).FirstOrDefault();
-				var probeLabelNameID = (Label)this.Controls.Find($"label_ID_{i + 1}", true).FirstOrDefault();
-				var probeLabelNameText = (Label)this.Controls.Find($"label_NAME_{i + 1}", true).FirstOrDefault();
+				var probeLabel = (Label)this.Controls.Find($"labelCFG_{i + 1}", true).FirstOrDefault();
+				var probeIdLabel = (Label)this.Controls.Find($"label_ID_{i + 1}", true).FirstOrDefault();
+				var probeNameLabel = (Label)this.Controls.Find($"label_NAME_{i + 1}", true).FirstOrDefault();
 				var volTotText = (TextBox)this.Controls.Find($"Hec_TBox_V_Tot_{i + 1}", true).FirstOrDefault();
 				var volTotLabel = (Label)this.Controls.Find($"Hec_Lbl_V_Tot_{i + 1}", true).FirstOrDefault();
 				bool isEnabled = i < probeCount;
 				if (probeIdTextBox != null) probeIdTextBox.Enabled = isEnabled;
 				if (probeNameTextBox != null) probeNameTextBox.Enabled = isEnabled;
-				if (probeLabelID != null) probeLabelID.Enabled = isEnabled;
-				if (probeLabelNameID != null) probeLabelNameID.Enabled = isEnabled;
-				if (probeLabelNameText != null) probeLabelNameText.Enabled = isEnabled;
+				if (probeLabel != null) probeLabel.Enabled = isEnabled;
+				if (probeIdLabel != null) probeIdLabel.Enabled = isEnabled;
+				if (probeNameLabel != null) probeNameLabel.Enabled = isEnabled;
 				if (volTotText != null) volTotText.Enabled = isEnabled;
 				if (volTotLabel != null) volTotLabel.Enabled = isEnabled;
 			}
