@@ -507,7 +507,7 @@ namespace LORNEFEN
                     }
 
                 }
-                actual.GetFirmare = (int)crc_value;
+                actual.FirmwareCrc = (int)crc_value;
 
                 Console.WriteLine("CRC letto: " + crc_value.ToString());
                 messRead_FLD = "";

@@ -33,7 +33,7 @@ namespace LORNEFEN
             public TEST_RESULT RS485 { get { return funcTest[2]; } set { funcTest[2] = value; } }
             public TEST_RESULT OUTA { get { return funcTest[3]; } set { funcTest[3] = value; } }
             public TEST_RESULT OUTB { get { return funcTest[4]; } set { funcTest[4] = value; } }
-            public int GetFirmare { get { return firmwareFLD; } set { firmwareFLD = value; } }
+            public int FirmwareCrc { get { return firmwareFLD; } set { firmwareFLD = value; } }
             /// <summary>
             /// Columns must stay aligned with ToString: ten fields, with BOARDA_NAME under
             /// "PCB.000016 SN" and BOARDB_NAME under "PCB.000017 SN".

@@ -23,7 +23,7 @@ namespace LORNEFEN
 			// names fall back to 234.
 			int expectedFieldsCount = 0;
 			// Legge la firmware direttamente dal modello dati
-			uint firmwareCrc = (uint)actual.GetFirmare;  
+			uint firmwareCrc = (uint)actual.FirmwareCrc;  
 			
 			// Calcola il conteggio campi in base alla versione
 			string verName = LORNEFEN.FirmwareResolver.GetVersionName(firmwareCrc);
