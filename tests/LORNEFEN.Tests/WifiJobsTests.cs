@@ -11,7 +11,7 @@ using Xunit;
 namespace LORNEFEN.Tests
 {
     /// <summary>
-    /// The jobs that run against the board over Wi-Fi (issue 3): connect, firmware detection,
+    /// The jobs that run against the board over Wi-Fi: connect, firmware detection,
     /// read, send, slope calibration, reset, first-time Wi-Fi configuration, and the read's retry
     /// rule (the write's is in SlipTests).
     /// </summary>
