@@ -310,20 +310,19 @@ namespace LORNEFEN
                 }
             }
             
-            // Probes are read one at a time, 0 through 4. A good reply moves to the next probe and
-            // clears the retry counter. A good reply for probe 4 finishes the read.
+            // Probes are read one at a time, 0 through 4. A failed reply is retried for the same
+            // probe. A good reply moves to the next probe and clears the retry counter. A good
+            // reply for probe 4 finishes the read.
+            if (readFailed)
+            {
+                HandleSerialTimeout();
+                return;
+            }
+
             if (ID_PROBE < 4)
             {
-                if (!readFailed)
-                {
-                    ID_PROBE++;
-                    nTryToReadFLDMessage = 0;
-                }
-                else
-                {
-                    HandleSerialTimeout();
-                    return;
-                }
+                ID_PROBE++;
+                nTryToReadFLDMessage = 0;
 
                 if (!SendReadRequestToDevice(ID_PROBE))
                 {
@@ -336,10 +335,6 @@ namespace LORNEFEN
                     toolStripStatusLabelInfo.Visible = false;
                     SetInterfaceBusy(false);
                 }
-            }
-            else if (readFailed)
-            {
-                HandleSerialTimeout();
             }
             else
             {
