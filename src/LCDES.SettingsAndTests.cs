@@ -175,32 +175,18 @@ namespace LORNEFEN
 					// Place the cursor at the end of the text
 					textBoxWifiSSID.SelectionStart = textBoxWifiSSID.Text.Length;
 				}
+			}
 
-				// 4. Validation
-				if (textBoxWifiSSID.Text.Length == 13) // FLD- (4) + 4 + "-" (1) + 4 = 13
-				{
-					textBoxWifiSSID.BackColor = Color.White;
-					buttonWiFiApply.Enabled = true;
-				}
-				else
-				{
-					textBoxWifiSSID.BackColor = Color.LemonChiffon;
-					buttonWiFiApply.Enabled = false;
-				}
+			// 4. Validation
+			if (IsWifiSsidValid())
+			{
+				textBoxWifiSSID.BackColor = Color.White;
+				buttonWiFiApply.Enabled = true;
 			}
 			else
 			{
-				// Older firmware: any SSID of 1 to 32 characters
-				if (!string.IsNullOrEmpty(textBoxWifiSSID.Text) && textBoxWifiSSID.Text.Length <= 32)
-				{
-					textBoxWifiSSID.BackColor = Color.White;
-					buttonWiFiApply.Enabled = true;
-				}
-				else
-				{
-					textBoxWifiSSID.BackColor = Color.LemonChiffon;
-					buttonWiFiApply.Enabled = false;
-				}
+				textBoxWifiSSID.BackColor = Color.LemonChiffon;
+				buttonWiFiApply.Enabled = false;
 			}
 
 			// Update SSID for all elements
@@ -208,6 +194,17 @@ namespace LORNEFEN
 			{
 				if (element != null) element.SSID = textBoxWifiSSID.Text;
 			}
+		}
+
+		/// <summary>
+		/// The SSID rule for this firmware: FLD-XXXX-XXXX from 7.0 on, any SSID of 1 to 32
+		/// characters before.
+		/// </summary>
+		private bool IsWifiSsidValid()
+		{
+			if (_currentVerNum >= 7.0f || _isSeries7Device)
+				return textBoxWifiSSID.Text.Length == 13; // FLD- (4) + 4 + "-" (1) + 4 = 13
+			return !string.IsNullOrEmpty(textBoxWifiSSID.Text) && textBoxWifiSSID.Text.Length <= 32;
 		}
 
 		private void textBoxWifiPassWord_TextChanged(object sender, EventArgs e)
@@ -229,10 +226,8 @@ namespace LORNEFEN
 					}
 				}
 
-				// Also apply via the "Apply" button if the SSID is valid, by the rule of
-				// textBoxWifiSSID_TextChanged for this firmware
-				if ((_currentVerNum >= 7.0f || _isSeries7Device) ? textBoxWifiSSID.Text.Length == 13
-					: !string.IsNullOrEmpty(textBoxWifiSSID.Text) && textBoxWifiSSID.Text.Length <= 32)
+				// Also apply via the "Apply" button if the SSID is valid
+				if (IsWifiSsidValid())
 				{
 					buttonWiFiApply.Enabled = true;
 				}
